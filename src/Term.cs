@@ -1,0 +1,423 @@
+using System;
+using System.Collections.Generic;
+
+namespace FenlaFen.Math
+{
+	/// <summary>
+	/// A product of factors that is reduced step by step. Only the first _itemsCount entries of
+	/// _items are valid.
+	/// </summary>
+	public class Term : BaseNumber
+	{
+		private decimal[] _divisors;
+		private BaseNumber[] _complexDivisors;
+		private string[] _symbolDivisors; 
+
+		private BaseNumber[] _items;
+		private int _itemsCount;
+
+		public override bool IsFracton { get { return false; } }
+
+		public override CalculatePrecision Precision { get { return CalculatePrecision.Term; } }
+
+		public override decimal Value
+		{
+			get
+			{
+				CalculateValue();
+				return _items[0].Value;
+			}
+			set
+			{
+				// Assigning a value replaces every factor with a single Number. _itemsCount is set
+				// to 0, not 1, so later reads that use the count see no factors.
+				_isMinus = value < 0;
+				this._items = new BaseNumber[] { new Number(value) };
+				this._itemsCount = 0;
+
+				_isFinallyValue = true;
+
+				_knowDivisors = false;
+				_hasUnknown = false;
+				_isUnknown = false;
+			}
+		}
+
+		public override decimal[] Divisors
+		{
+			get { CalcutaleDivisors(); return _divisors; }
+		}
+
+		public override BaseNumber[] ComplexDivisors
+		{
+			get { CalcutaleDivisors(); return _complexDivisors; }
+		}
+
+		public override string[] SymbolDivisors
+		{
+			get { CalcutaleDivisors(); return _symbolDivisors; }
+		}
+
+		public Term(params BaseNumber[] numbers)
+			: this("", numbers, 0, numbers.Length)
+		{
+		}
+
+		public Term(string symbol, BaseNumber[] numbers)
+			: this(symbol, numbers, 0, numbers.Length)
+		{
+		}
+
+		public Term(string symbol, BaseNumber[] numbers, int startIndex, int count)
+		{
+			if (numbers == null || numbers.Length == 0) { throw new ArgumentException("numbers", "Argument can't be null or empty."); }
+			if (count <= 0) { throw new ArgumentException("count", "Term have to consist of at last one item."); }
+			if (startIndex < 0 || startIndex + count > numbers.Length) { throw new ArgumentException("startIndex"); }
+
+			this._symbols = new string[1] { symbol };
+			this._isMinus = false;
+
+			_itemsCount = 0;
+			_items = new BaseNumber[count];
+			for (int a = startIndex; a < count + startIndex; a++)
+			{
+				_items[_itemsCount] = numbers[a];
+				_itemsCount++;
+				// The term's sign is the XOR of the factor signs, so an even number of negatives
+				// gives a positive term.
+				_isMinus = ((_isMinus && !numbers[a].IsMinus) || (!_isMinus && numbers[a].IsMinus));
+			}
+
+			_isFinallyValue = _items.Length == 0 || (_items.Length == 1 && _items[0].IsFinallyValue);
+		}
+
+		public override BaseNumber Clone()
+		{
+			return (BaseNumber)this.MemberwiseClone();
+		}
+
+		public override string ToString()
+		{
+			string text =
+				(IsMinus ? "<mo>-</mo>" : "") +
+				"<mn>" + _items[0].ToString() + "</mn>";
+			for (int a = 1; a < _itemsCount; a++)
+			{
+				text += "<mo>*</mo><mn>" + _items[a].ToString() + "</mn>";
+			}
+
+			return text + GetSymbolsString();
+		}
+
+		public override void ChangeSign()
+		{
+			_isMinus = !_isMinus;
+		}
+
+		/// <summary>
+		/// Returns false once the term is final. Each call either advances one unfinished factor
+		/// among the last two, or multiplies pairs of final factors down to one.
+		/// </summary>
+		public override bool CalculateStep()
+		{
+			if (_isFinallyValue)
+			{
+				return false;
+			}
+
+			if (_itemsCount == 1 && _power != null && _power.IsFinallyValue && !_power.IsComplexFinallyValue && _power.Value != 1)
+			{
+				CalcutalePower();
+			}
+
+			while (_itemsCount > 1)
+			{
+				if (_items[_itemsCount - 1].IsFinallyValue == false)
+				{
+					_items[_itemsCount - 1].CalculateStep();
+					break;
+				}
+				else if (_items[_itemsCount - 2].IsFinallyValue == false)
+				{
+					_items[_itemsCount - 2].CalculateStep();
+					break;
+				}
+				else
+				{
+					// The factor with the higher precision takes in the other one, so the result
+					// keeps the richer type.
+					if (_items[_itemsCount - 2].Precision >= _items[_itemsCount - 1].Precision)
+					{
+						_items[_itemsCount - 2].Multiply(_items[_itemsCount - 1]);
+						_itemsCount--;
+						_items[_itemsCount] = null;
+					}
+					else
+					{
+						_items[_itemsCount - 1].Multiply(_items[_itemsCount - 2]);
+						_itemsCount--;
+						// The merged factor is moved down into the last valid slot, and the freed
+						// slot is cleared.
+						_items[_itemsCount - 1] = _items[_itemsCount];
+						_items[_itemsCount] = null;
+					}
+				}
+			}
+			if (_itemsCount == 1 && _power == null)
+			{
+				_isFinallyValue = true;
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// This loops until the term is final. It can loop forever if CalculateStep never sets the
+		/// final flag, for example when a power remains.
+		/// </summary>
+		public override void CalculateValue()
+		{
+			while (!_isFinallyValue)
+			{
+				CalculateStep();
+			}
+		}
+
+		public override bool CalcutalePower(BaseNumber number)
+		{
+			if (!IsFinallyValue) { return false; }
+
+			for (int a = 0; a < _items.Length; a++)
+			{
+				_items[a].AddToPower(number);
+				_items[a].CalcutalePower();
+			}
+
+			return true;
+		}
+
+		public override bool Reduce()
+		{
+			return false;
+		}
+
+		public override void Add(BaseNumber value)
+		{
+			if (IsSymbol && value.IsSymbol && EqualsSymbols(this, value))
+			{
+				// Adding an equal symbol term puts a factor of 2 in front of the existing factors.
+				_itemsCount++;
+				BaseNumber[] newItems = new BaseNumber[_itemsCount];
+				newItems[0] = new Number(2);
+				for (int a = 1; a < _itemsCount; a++)
+				{
+					newItems[a] = _items[a - 1];
+				}
+				this._items = newItems;
+			}
+			else if (IsFinallyValue && !IsComplexFinallyValue && this._items[0].IsFinallyValue && !this._items[0].IsComplexFinallyValue &&
+				this._items[0].Symbols.Length == 0 && value.Symbols.Length == 0 && value.IsFinallyValue && !value.IsComplexFinallyValue)
+			{
+				this._items[0].Add(value);
+			}
+			else
+			{
+				throw new Exception("Try add to no finally value.");
+			}
+		}
+
+		public override void Subtract(BaseNumber value)
+		{
+			if (IsSymbol && value.IsSymbol && EqualsSymbols(this, value))
+			{
+				this._items = new BaseNumber[] { new Number(0) };
+				_itemsCount = 1;
+			}
+			else if (IsFinallyValue && !IsComplexFinallyValue && this._items[0].IsFinallyValue && !this._items[0].IsComplexFinallyValue &&
+				this._items[0].Symbols.Length == 0 && value.Symbols.Length == 0 && value.IsFinallyValue && !value.IsComplexFinallyValue)
+			{
+				this._items[0].Subtract(value);
+			}
+			else
+			{
+				throw new Exception("Try subtract to no finally value.");
+			}
+		}
+
+		public override void Multiply(BaseNumber value)
+		{
+			if (IsSymbol && value.IsSymbol && EqualsSymbols(this, value))
+			{
+				this.AddToPower(1);
+			}
+			else
+			{
+				// Spare capacity left by earlier merges is reused before the array grows. The
+				// operand is cloned so it is not shared.
+				if (_items.Length > _itemsCount)
+				{
+					this._items[_itemsCount] = value.Clone();
+					_itemsCount++;
+				}
+				else
+				{
+					BaseNumber[] newItems = new BaseNumber[_itemsCount + 1];
+					for (int a = 0; a < _itemsCount; a++)
+					{
+						newItems[a] = _items[a];
+					}
+					newItems[_itemsCount] = value.Clone();
+					_items = newItems;
+					_itemsCount++;
+				}
+			}
+		}
+
+		public override void Divide(BaseNumber value)
+		{
+			if (IsSymbol && value.IsSymbol && EqualsSymbols(this, value))
+			{
+				this._items = new BaseNumber[] { new Number(1) };
+				_itemsCount = 1;
+				return;
+			}
+
+			BaseNumber cValue = value.Clone();
+			bool flag = false;
+
+			bool restarFlag, breakFlag;
+			for (int a = 0; a < _itemsCount; a++)
+			{
+				flag = false;
+				string[] cSymb;
+				// Each factor is tried for symbol, then number, then decimal cancellation.
+				// restarFlag removes the factor, and breakFlag stops the scan. The loop ends at
+				// the first factor where nothing cancels.
+				if (CanSymbolCut(_items[a], value, out restarFlag, out breakFlag, out cSymb))
+				{
+					if (restarFlag)
+					{
+						for (int r = a; r < _itemsCount - 1; r++)
+						{
+							_items[r] = _items[r + 1];
+						}
+						_itemsCount--;
+					}
+					else
+					{
+						_items[a].Divide(cSymb);
+					}
+					flag = true;
+					if (breakFlag)
+					{
+						break;
+					}
+				}
+
+				BaseNumber cNumber;
+				if (CanBaseNumberCut(_items[a], value, out restarFlag, out breakFlag, out cNumber))
+				{
+					if (restarFlag)
+					{
+						for (int r = a; r < _itemsCount - 1; r++)
+						{
+							_items[r] = _items[r + 1];
+						}
+						_itemsCount--;
+					}
+					else
+					{
+						_items[a].Divide(cNumber);
+					}
+					flag = true;
+					if (breakFlag)
+					{
+						break;
+					}
+				}
+
+				decimal cDecimal;
+				if (CanDecimalCut(_items[a], value, out restarFlag, out breakFlag, out cDecimal))
+				{
+					if (restarFlag)
+					{
+						for (int r = a; r < _itemsCount - 1; r++)
+						{
+							_items[r] = _items[r + 1];
+						}
+						_itemsCount--;
+					}
+					else
+					{
+						_items[a].Divide(cDecimal);
+					}
+					flag = true;
+					if (breakFlag)
+					{
+						break;
+					}
+				}
+
+				if (!flag)
+				{
+					break;
+				}
+			}
+
+			CalculateValue();
+		}
+
+		/// <summary>
+		/// Gathers the distinct decimal, symbol and complex divisors of all valid factors, caching
+		/// them until the flag is cleared.
+		/// </summary>
+		private void CalcutaleDivisors()
+		{
+			if (!_knowDivisors)
+			{
+				List<decimal> div = new List<decimal>();
+				List<BaseNumber> ComplDiv = new List<BaseNumber>();
+				List<string> SymbolDiv = new List<string>();
+
+				for (int a = 0; a < _itemsCount; a++)
+				{
+					for (int b = 0; b < _items[a].Divisors.Length; b++)
+					{
+						if (!div.Contains(_items[a].Divisors[b]))
+						{
+							div.Add(_items[a].Divisors[b]);
+						}
+					}
+				}
+
+				for (int a = 0; a < _itemsCount; a++)
+				{
+					for (int b = 0; b < _items[a].SymbolDivisors.Length; b++)
+					{
+						if (!SymbolDiv.Contains(_items[a].SymbolDivisors[b]))
+						{
+							SymbolDiv.Add(_items[a].SymbolDivisors[b]);
+						}
+					}
+				}
+
+				for (int a = 0; a < _itemsCount; a++)
+				{
+					if (_items[a].ComplexDivisors == null) continue;
+					for (int b = 0; b < _items[a].ComplexDivisors.Length; b++)
+					{
+						if (!ComplDiv.Contains(_items[a].ComplexDivisors[b]))
+						{
+							ComplDiv.Add(_items[a].ComplexDivisors[b]);
+						}
+					}
+				}
+
+				_divisors = div.ToArray();
+				_complexDivisors = ComplDiv.ToArray();
+				_symbolDivisors = SymbolDiv.ToArray();
+				_knowDivisors = true;
+			}
+		}
+	}
+}
