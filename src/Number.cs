@@ -287,7 +287,7 @@ namespace FenlaFen.Math
 
 		public static implicit operator Number(decimal value) { return new Number(value); }
 
-		public static implicit operator decimal(Number value) { return value.Value; }
+		public static explicit operator decimal(Number value) { return value.Value; }
 
 		/// <summary>
 		/// The extended Euclidean algorithm finds s and so with a*s + b*so = gcd. A zero input
