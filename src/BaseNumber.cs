@@ -295,7 +295,10 @@ namespace FenlaFen.Math
             for (int k = 0; k < symbols.Length; k++)
                 for (int i = 0; i < _symbols.Length; i++)
                     if (symbols[k] == _symbols[i] && !removed[i])
+                    {
                         removed[i] = true;
+                        break;
+                    }
 
             for (int i = 0; i < _symbols.Length; i++)
                 if (!removed[i])
@@ -320,8 +323,10 @@ namespace FenlaFen.Math
             string rtn = "";
             for (int i = 0; i < _symbols.Length; i++)
             {
-                // Counts only the later copies, so {x,x} gives x² for the first entry and a plain
-                // x for the second.
+                // A symbol is written once, at its first entry, with the count of its copies:
+                // {x,x} gives x².
+                if (Array.IndexOf(_symbols, _symbols[i]) < i)
+                    continue;
                 int ile = 1;
                 for (int k = i + 1; k < _symbols.Length; k++)
                     if (_symbols[i] == _symbols[k])
@@ -359,6 +364,7 @@ namespace FenlaFen.Math
                     {
                         theSame = true;
                         ifSamed[k] = true;
+                        break;
                     }
                 if (!theSame)
                     return false;
@@ -455,7 +461,7 @@ namespace FenlaFen.Math
                 if (bCanCompleteCut)
                     b._symbols = new string[0];
                 else
-                    a.Divide(nwd);
+                    b.Divide(nwd);
                 return true;
             }
             return false;
@@ -516,13 +522,14 @@ namespace FenlaFen.Math
                     {
                         com.Add(a.SymbolDivisors[ia]);
                         ifSamed[ib] = true;
+                        break;
                     }
             // Counted with the same once-per-entry matching as EqualsSymbols; when both lists are
             // equal, both flags are true.
             aCanCompleteCut = com.Count >= a.SymbolDivisors.Length;
             bCanCompleteCut = com.Count >= b.SymbolDivisors.Length;
             commonDivisor = com.ToArray();
-            return false;
+            return com.Count > 0;
         }
 
         /// <summary>
@@ -595,9 +602,8 @@ namespace FenlaFen.Math
             if (!showMinus && str[0] == '-')
                 str = str.Remove(0, 1);
 
-            // Stops at index 1, so the first character is never removed; "10" stays "10" and
-            // "2.500" becomes "2.5".
-            for (int i = str.Length - 1; i >= 1; i--)
+            // Trims only after a '.', so "10" stays "10" and "2.500" becomes "2.5".
+            for (int i = str.Length - 1; i >= 1 && str.Contains("."); i--)
             {
                 if (str[i] == '0')
                     delete++;

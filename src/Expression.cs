@@ -94,7 +94,7 @@ namespace FenlaFen.Math
         public Expression(string symbol, params BaseNumber[] items)
             : base()
         {
-            _symbols = new string[] { symbol };
+            _symbols = symbol == "" ? new string[0] : new string[] { symbol };
             _items.AddRange(items);
             // Only a single term that is already final needs no steps. Any other formula starts
             // unreduced and is folded by CalculateStep.

@@ -47,21 +47,21 @@ namespace FenlaFen.Math
                 else
                 {
                     decimal i = _finallyNumerator;
-                    decimal k = 10;
-                    // Scales k up with the number of divisions by ten until i reaches zero; a
-                    // negative remainder skips the loop and keeps k at 10.
-                    while (i > 0)
+                    decimal k = 1;
+                    // Scales the remainder and k by ten until the remainder is whole; 0.5 gives 5/10.
+                    while (i != decimal.Truncate(i))
                     {
-                        i /= 10;
+                        i *= 10;
                         k *= 10;
                     }
 
                     decimal nwd;
-                    if (Number.NWD(_finallyNumerator, k, out nwd))
+                    if (Number.NWD(i, k, out nwd))
                     {
-                        _finallyNumerator /= nwd;
+                        i /= nwd;
                         k /= nwd;
                     }
+                    _finallyNumerator = i;
                     _numerator = new Number(_finallyNumerator + _finallyInteger * k);
                     _denominator = new Number(k);
                 }
@@ -101,9 +101,15 @@ namespace FenlaFen.Math
 
         public Fraction(string symbol, decimal integer, decimal numerator, decimal denominator)
         {
-            // Folds the mixed number into one decimal before splitting it again; 1, 1, 2 gives
-            // 1.5. A zero denominator throws DivideByZeroException here.
+            // Folds the mixed number into one decimal to set the state; 1, 1, 2 gives 1.5. A zero
+            // denominator throws DivideByZeroException here. A given denominator is kept: 1, 1, 2
+            // is 3/2.
             Value = (integer * denominator + numerator) / denominator;
+            if (denominator != 1)
+            {
+                _numerator = new Number(integer * denominator + numerator);
+                _denominator = new Number(denominator);
+            }
             _isMinus = _numerator.IsMinus != _denominator.IsMinus;
             _isFinallyValue = true;
         }
@@ -206,6 +212,7 @@ namespace FenlaFen.Math
         public override void ChangeSign()
         {
             _isMinus = !_isMinus;
+            _numerator.ChangeSign();
         }
 
         public override bool CalculateStep()
@@ -213,19 +220,11 @@ namespace FenlaFen.Math
             if (_numerator.IsFinallyValue && _denominator.IsFinallyValue)
             {
                 _isFinallyValue = true;
-                // Whole-part split; for 7/3, numRest is 1 and _finallyInteger is 2.
-                decimal numRest = _numerator.Value % _denominator.Value;
+                // Whole-part split; for 7/3, the rest _finallyNumerator is 1 and _finallyInteger
+                // is 2. The numerator and denominator stay as they are, and stepping ends.
+                _finallyNumerator = _numerator.Value % _denominator.Value;
                 _finallyInteger = decimal.Truncate(_numerator.Value / _denominator.Value);
-                if (_finallyInteger != 0)
-                {
-                    _numerator = new Number(numRest);
-                    _denominator = new Number(_denominator.Value);
-                    _finallyNumerator = numRest - _finallyInteger * _denominator.Value;
-
-                    return true;
-                }
-                // A zero whole part ends stepping, so CalculateValue's loop stops.
-                return false; // 0 * k
+                return false;
             }
 
             // The numerator is stepped before the denominator, and only one step is taken per
@@ -420,7 +419,7 @@ namespace FenlaFen.Math
                 Multiply(ref _numerator, frac._denominator);
                 Multiply(ref _denominator, frac._numerator);
             }
-            else Multiply(ref _numerator, value);
+            else Multiply(ref _denominator, value);
         }
         #endregion
 

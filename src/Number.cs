@@ -5,7 +5,7 @@ namespace FenlaFen.Math
 {
 	/// <summary>
 	/// A plain decimal number. The magnitude is stored non-negative in _value, and the sign is kept
-	/// separately in _isMinus.
+	/// separately in _isMinus; Value reads and writes the signed number.
 	/// </summary>
 	public sealed class Number : BaseNumber
 	{
@@ -18,12 +18,12 @@ namespace FenlaFen.Math
 
 		public override decimal Value
 		{
-			get { return _value; }
+			get { return _isMinus ? -_value : _value; }
 			// Negative input is split into a sign and a magnitude. A value of zero drops the
 			// symbols and the unknown flag, and any change clears the cached divisors.
 			set
 			{
-				if (_value != value)
+				if (Value != value)
 				{
 					_value = value;
 					_isMinus = _value < 0;
@@ -34,7 +34,7 @@ namespace FenlaFen.Math
 					}
 					if (_value == 0)
 					{
-						_symbols = null;
+						_symbols = new string[0];
 						_hasUnknown = false;
 					}
 				}
@@ -56,7 +56,7 @@ namespace FenlaFen.Math
 
 		public Number(string symbol, decimal value)
 		{
-			_symbols = new string[] { symbol };
+			_symbols = symbol == "" ? new string[0] : new string[] { symbol };
 			_value = value;
 			_isMinus = value < 0;
 
@@ -105,8 +105,8 @@ namespace FenlaFen.Math
 		public override void CalculateValue() { }
 
 		/// <summary>
-		/// A fractional exponent p/q takes the square root q-1 times and then raises the result to
-		/// the power p. For example, 16^(1/3) runs two square roots: 16 becomes 4, then 2.
+		/// A fractional exponent p/q takes the q-th root and then raises the result to the power p.
+		/// For example, 8^(1/3) gives 2.
 		/// </summary>
 		public override bool CalcutalePower(BaseNumber number)
 		{
@@ -118,18 +118,12 @@ namespace FenlaFen.Math
 					fraction.GetDenominator(out botValue))
 				{
 					if (IsMinus && botValue > 1) throw new Exception("Nie istnieje pierwiastek z liczb ujemnych!");
-					while (botValue > 1)
-					{
-						_value = (decimal)System.Math.Sqrt((double)_value);
-						botValue--;
-					}
+					if (botValue > 1)
+						_value = (decimal)System.Math.Pow((double)_value, 1 / (double)botValue);
 
 					decimal baseValue = _value;
-					while (topValue > 1)
-					{
+					for (decimal t = topValue; t > 1; t--)
 						_value *= baseValue;
-						topValue--;
-					}
 				}
 
 				if (number.IsMinus && _value != 0)
@@ -137,15 +131,17 @@ namespace FenlaFen.Math
 					_value = 1 / _value;
 				}
 				// The result stays negative only when the exponent numerator is odd.
-				_isMinus = _isMinus && topValue % 2 == 1;
+				_isMinus = _isMinus && topValue % 2 != 0;
 				return true;
 			}
 			else if (number.IsFinallyValue)
 			{
 				decimal baseValue = _value;
-				// Repeated multiplication uses the integer part of the exponent, so an exponent of
-				// 0 or 1 leaves the value unchanged.
-				for (int a = (int)number.Value; a > 1; a--)
+				// Repeated multiplication uses the integer part of the exponent's magnitude; an
+				// exponent of 0 gives 1.
+				int exponent = System.Math.Abs((int)number.Value);
+				if (exponent == 0) _value = 1;
+				for (int a = exponent; a > 1; a--)
 				{
 					_value *= baseValue;
 				}
@@ -154,7 +150,7 @@ namespace FenlaFen.Math
 				{
 					_value = 1 / _value;
 				}
-				_isMinus = _isMinus && (int)number.Value % 2 == 1;
+				_isMinus = _isMinus && exponent % 2 != 0;
 				return true;
 			}
 			return false;
@@ -211,8 +207,7 @@ namespace FenlaFen.Math
 				return;
 			}
 
-			// The setter applies the sign of the product; the magnitude is multiplied, and the
-			// operand's sign is not combined here.
+			// Signed values are multiplied, so the setter gets the sign of the product.
 			this.Value *= value.Value;
 			
 			string[] nsym = new string[Symbols.Length + value.Symbols.Length];
@@ -232,7 +227,7 @@ namespace FenlaFen.Math
 		public override void Divide(BaseNumber value)
 		{
 			bool haeqSymb = EqualsSymbols(this, value);
-			if (value.IsFinallyValue == false || value.IsComplexFinallyValue || haeqSymb == true)
+			if (value.IsFinallyValue == false || value.IsComplexFinallyValue || (value.IsSymbol && !haeqSymb))
 				throw new Exception("Try add no support value to Nummber.");
 
 			if (value.Value == 0)
@@ -246,16 +241,17 @@ namespace FenlaFen.Math
 			}
 			else
 			{
-				this._value /= value.Value;
+				this.Value /= value.Value;
 			}
-			// Division always clears the symbols.
-			_symbols = null;
+			// Equal symbols cancel out.
+			if (haeqSymb)
+				_symbols = new string[0];
 		}
 
 		/// <summary>
-		/// Divisors are cached until Value changes. The list holds the factors from 2 up to below
+		/// Divisors are cached until Value changes. The list is ascending: the factors from 2 up to
 		/// the square root, then their cofactors, then the value itself. For example, 12 gives 2,
-		/// 3, 6, 4, 12. A divisor exactly equal to the root is left out, so 9 gives only 9.
+		/// 3, 4, 6, 12 and 9 gives 3, 9.
 		/// </summary>
 		private void CalcutaleDivisors()
 		{
@@ -264,7 +260,7 @@ namespace FenlaFen.Math
 				List<decimal> div = new List<decimal>();
 
 				decimal sqrt = (decimal)System.Math.Sqrt((double)_value);
-				for (int a = 2; a < sqrt; a++)
+				for (int a = 2; a <= sqrt; a++)
 				{
 					if (_value % a == 0)
 					{
@@ -272,9 +268,10 @@ namespace FenlaFen.Math
 					}
 				}
 				int count = div.Count;
-				for (int a = 0; a < count; a++)
+				for (int a = count - 1; a >= 0; a--)
 				{
-					div.Add(_value / div[a]);
+					if (_value / div[a] != div[a])
+						div.Add(_value / div[a]);
 				}
 				div.Add(_value);
 
@@ -308,7 +305,7 @@ namespace FenlaFen.Math
 			while (y != 0)
 			{
 				decimal ypop = x % y;
-				q = System.Math.Floor(x / y);
+				q = decimal.Truncate(x / y);
 				x = y;
 				y = ypop;
 
@@ -320,7 +317,7 @@ namespace FenlaFen.Math
 				to = tip;
 			}
 
-			nwd = a * s + b * so;
+			nwd = System.Math.Abs(a * s + b * so);
 			return true;
 		}
 
@@ -339,7 +336,7 @@ namespace FenlaFen.Math
 			while (y != 0)
 			{
 				decimal ypop = x % y;
-				q = System.Math.Floor(x / y);
+				q = decimal.Truncate(x / y);
 				x = y;
 				y = ypop;
 
@@ -351,7 +348,7 @@ namespace FenlaFen.Math
 				to = tip;
 			}
 
-			nwd = a.Value * s + b.Value * so;
+			nwd = System.Math.Abs(a.Value * s + b.Value * so);
 			return true;
 		}
 

@@ -74,7 +74,7 @@ namespace FenlaFen.Math
 			if (count <= 0) { throw new ArgumentException("count", "Term have to consist of at last one item."); }
 			if (startIndex < 0 || startIndex + count > numbers.Length) { throw new ArgumentException("startIndex"); }
 
-			this._symbols = new string[1] { symbol };
+			this._symbols = symbol == "" ? new string[0] : new string[1] { symbol };
 			this._isMinus = false;
 
 			_itemsCount = 0;
