@@ -9,6 +9,7 @@ namespace FenlaFen.Math
     /// Base of the number tree: sign, symbols, an optional stored power and divisor lists used by
     /// the reduction helpers.
     /// </summary>
+    [Serializable]
     public abstract class BaseNumber
     {
         /// <summary>

@@ -8,6 +8,7 @@ namespace FenlaFen.Math
     /// <summary>
     /// Класс, представляющий формулу
     /// </summary>
+    [Serializable]
     public class Expression : BaseNumber
     {
         /// <summary>
@@ -122,6 +123,8 @@ namespace FenlaFen.Math
         public override void ChangeSign()
         {
             _isMinus = !_isMinus;
+            for (int i = 0; i < _items.Count; i++)
+                _items[i].ChangeSign();
         }
 
         /// <summary>
@@ -134,7 +137,12 @@ namespace FenlaFen.Math
             if (_isFinallyValue)
                 return false;
 
-            if (_items.Count > 1)
+            // An unfinished term among the first two is stepped first; only final terms are folded.
+            if (!_items[0].IsFinallyValue)
+                _items[0].CalculateStep();
+            else if (_items.Count > 1 && !_items[1].IsFinallyValue)
+                _items[1].CalculateStep();
+            else if (_items.Count > 1)
             {
                 // The term with the higher or equal CalculatePrecision absorbs the other, so mixed
                 // terms merge into the richer kind. For example, a Term absorbs a Number, not the
@@ -187,8 +195,10 @@ namespace FenlaFen.Math
             {
                 // A term with matching symbols is appended as the same object, not a clone.
                 _items.Add(value);
+                _isFinallyValue = false;
                 return;
             }
+            _isFinallyValue = false;
 
             // Other terms are cloned, so later steps that change the terms in place leave the
             // caller's objects untouched.
@@ -213,6 +223,7 @@ namespace FenlaFen.Math
                 _items.Add(new Number(0));
                 return;
             }
+            _isFinallyValue = false;
 
             if(value is Expression)
             {
@@ -265,6 +276,12 @@ namespace FenlaFen.Math
                         }
                     }
                 }
+                _isFinallyValue = false;
+            }
+            else
+            {
+                for (int i = 0; i < _items.Count; i++)
+                    _items[i].Multiply(value);
             }
         }
 
@@ -277,71 +294,23 @@ namespace FenlaFen.Math
                 return;
             }
 
-            BaseNumber b = value.Clone();
-
-            bool finded = false;
-
-            bool upper, needNoSimpleNumber;
-
-            string[] d;
-            // Each term is tried for a symbol cut, then a formula cut, then a number cut. The loop
-            // stops at the first term that admits none, and an early return skips the final
-            // reduction.
+            // A sum is divided term by term.
             for (int i = 0; i < _items.Count; i++)
-            {
-                finded = false;
-                if (CanSymbolCut(_items[i], value, out upper, out needNoSimpleNumber, out d))
-                {
-                    if (upper)
-                        _items.RemoveAt(i);
-                    else
-                        _items[i].Divide(d);
-
-                    finded = true;
-
-                    if (needNoSimpleNumber)
-                        return;
-                }
-
-                BaseNumber dbd;
-                if (CanBaseNumberCut(_items[i], value, out upper, out needNoSimpleNumber, out dbd))
-                {
-                    if (upper)
-                        _items.RemoveAt(i);
-                    else
-                        _items[i].Divide(dbd);
-
-                    finded = true;
-
-                    if (needNoSimpleNumber)
-                        return;
-                }
-
-                decimal t;
-
-                if (CanDecimalCut(_items[i], value, out upper, out needNoSimpleNumber, out t))
-                {
-                    if (upper)
-                        _items.RemoveAt(i);
-                    else
-                        _items[i].Divide(t);
-
-                    finded = true;
-
-                    if (needNoSimpleNumber)
-                        return;
-                }
-
-                if (!finded)
-                    break;
-            }
+                _items[i].Divide(value);
 
             CalculateValue();
         }
 
         public override string ToString()
         {
-            return "";
+            // Terms are joined with a plus; a negative term shows its own minus instead.
+            string text = "";
+            for (int i = 0; i < _items.Count; i++)
+            {
+                string item = _items[i].ToString();
+                text += (i > 0 && !item.StartsWith("<mo>-</mo>") ? "<mo>+</mo>" : "") + item;
+            }
+            return text + GetSymbolsString();
         }
 
         public override bool Equals(object obj)
@@ -358,7 +327,7 @@ namespace FenlaFen.Math
 
         private int CompareItems(BaseNumber a, BaseNumber b)
         {
-            return 1;
+            return a.Precision.CompareTo(b.Precision);
         }
 
         /// <summary>

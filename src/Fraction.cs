@@ -8,6 +8,7 @@ namespace FenlaFen.Math
     /// A fraction with a whole part, numerator and denominator subtrees, plus cached decimal
     /// divisors.
     /// </summary>
+    [Serializable]
     class Fraction : BaseNumber
     {
         decimal _finallyInteger;

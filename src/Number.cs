@@ -7,6 +7,7 @@ namespace FenlaFen.Math
 	/// A plain decimal number. The magnitude is stored non-negative in _value, and the sign is kept
 	/// separately in _isMinus; Value reads and writes the signed number.
 	/// </summary>
+	[Serializable]
 	public sealed class Number : BaseNumber
 	{
 		private decimal _value;

@@ -7,6 +7,7 @@ namespace FenlaFen.Math
 	/// A product of factors that is reduced step by step. Only the first _itemsCount entries of
 	/// _items are valid.
 	/// </summary>
+	[Serializable]
 	public class Term : BaseNumber
 	{
 		private decimal[] _divisors;
@@ -29,11 +30,10 @@ namespace FenlaFen.Math
 			}
 			set
 			{
-				// Assigning a value replaces every factor with a single Number. _itemsCount is set
-				// to 0, not 1, so later reads that use the count see no factors.
+				// Assigning a value replaces every factor with a single Number.
 				_isMinus = value < 0;
 				this._items = new BaseNumber[] { new Number(value) };
-				this._itemsCount = 0;
+				this._itemsCount = 1;
 
 				_isFinallyValue = true;
 
@@ -93,17 +93,28 @@ namespace FenlaFen.Math
 
 		public override BaseNumber Clone()
 		{
-			return (BaseNumber)this.MemberwiseClone();
+			// The factors and the stored power are copied, so the clone shares nothing that steps
+			// change in place.
+			Term copy = (Term)this.MemberwiseClone();
+			copy._items = new BaseNumber[_items.Length];
+			for (int a = 0; a < _itemsCount; a++)
+			{
+				copy._items[a] = _items[a].Clone();
+			}
+			if (_power != null)
+			{
+				copy._power = _power.Clone();
+			}
+			return copy;
 		}
 
 		public override string ToString()
 		{
-			string text =
-				(IsMinus ? "<mo>-</mo>" : "") +
-				"<mn>" + _items[0].ToString() + "</mn>";
+			// Each factor shows its own sign.
+			string text = _items[0].ToString();
 			for (int a = 1; a < _itemsCount; a++)
 			{
-				text += "<mo>*</mo><mn>" + _items[a].ToString() + "</mn>";
+				text += "<mo>*</mo>" + _items[a].ToString();
 			}
 
 			return text + GetSymbolsString();
@@ -112,11 +123,13 @@ namespace FenlaFen.Math
 		public override void ChangeSign()
 		{
 			_isMinus = !_isMinus;
+			_items[0].ChangeSign();
 		}
 
 		/// <summary>
 		/// Returns false once the term is final. Each call either advances one unfinished factor
-		/// among the last two, or multiplies pairs of final factors down to one.
+		/// among the last two, or multiplies pairs of final factors down to one and then applies
+		/// the stored power to it.
 		/// </summary>
 		public override bool CalculateStep()
 		{
@@ -125,12 +138,7 @@ namespace FenlaFen.Math
 				return false;
 			}
 
-			if (_itemsCount == 1 && _power != null && _power.IsFinallyValue && !_power.IsComplexFinallyValue && _power.Value != 1)
-			{
-				CalcutalePower();
-			}
-
-			while (_itemsCount > 1)
+			while (_itemsCount > 1 || !_items[0].IsFinallyValue)
 			{
 				if (_items[_itemsCount - 1].IsFinallyValue == false)
 				{
@@ -163,7 +171,12 @@ namespace FenlaFen.Math
 					}
 				}
 			}
-			if (_itemsCount == 1 && _power == null)
+			if (_itemsCount == 1 && _items[0].IsFinallyValue && _power != null)
+			{
+				_items[0].CalcutalePower(_power);
+				_power = null;
+			}
+			if (_itemsCount == 1 && _items[0].IsFinallyValue)
 			{
 				_isFinallyValue = true;
 				return false;
@@ -172,8 +185,7 @@ namespace FenlaFen.Math
 		}
 
 		/// <summary>
-		/// This loops until the term is final. It can loop forever if CalculateStep never sets the
-		/// final flag, for example when a power remains.
+		/// This loops until the term is final.
 		/// </summary>
 		public override void CalculateValue()
 		{
@@ -214,11 +226,13 @@ namespace FenlaFen.Math
 					newItems[a] = _items[a - 1];
 				}
 				this._items = newItems;
+				_isFinallyValue = false;
 			}
 			else if (IsFinallyValue && !IsComplexFinallyValue && this._items[0].IsFinallyValue && !this._items[0].IsComplexFinallyValue &&
 				this._items[0].Symbols.Length == 0 && value.Symbols.Length == 0 && value.IsFinallyValue && !value.IsComplexFinallyValue)
 			{
 				this._items[0].Add(value);
+				_isFinallyValue = _items[0].IsFinallyValue;
 			}
 			else
 			{
@@ -271,6 +285,7 @@ namespace FenlaFen.Math
 					_itemsCount++;
 				}
 			}
+			_isFinallyValue = false;
 		}
 
 		public override void Divide(BaseNumber value)
@@ -282,87 +297,8 @@ namespace FenlaFen.Math
 				return;
 			}
 
-			BaseNumber cValue = value.Clone();
-			bool flag = false;
-
-			bool restarFlag, breakFlag;
-			for (int a = 0; a < _itemsCount; a++)
-			{
-				flag = false;
-				string[] cSymb;
-				// Each factor is tried for symbol, then number, then decimal cancellation.
-				// restarFlag removes the factor, and breakFlag stops the scan. The loop ends at
-				// the first factor where nothing cancels.
-				if (CanSymbolCut(_items[a], value, out restarFlag, out breakFlag, out cSymb))
-				{
-					if (restarFlag)
-					{
-						for (int r = a; r < _itemsCount - 1; r++)
-						{
-							_items[r] = _items[r + 1];
-						}
-						_itemsCount--;
-					}
-					else
-					{
-						_items[a].Divide(cSymb);
-					}
-					flag = true;
-					if (breakFlag)
-					{
-						break;
-					}
-				}
-
-				BaseNumber cNumber;
-				if (CanBaseNumberCut(_items[a], value, out restarFlag, out breakFlag, out cNumber))
-				{
-					if (restarFlag)
-					{
-						for (int r = a; r < _itemsCount - 1; r++)
-						{
-							_items[r] = _items[r + 1];
-						}
-						_itemsCount--;
-					}
-					else
-					{
-						_items[a].Divide(cNumber);
-					}
-					flag = true;
-					if (breakFlag)
-					{
-						break;
-					}
-				}
-
-				decimal cDecimal;
-				if (CanDecimalCut(_items[a], value, out restarFlag, out breakFlag, out cDecimal))
-				{
-					if (restarFlag)
-					{
-						for (int r = a; r < _itemsCount - 1; r++)
-						{
-							_items[r] = _items[r + 1];
-						}
-						_itemsCount--;
-					}
-					else
-					{
-						_items[a].Divide(cDecimal);
-					}
-					flag = true;
-					if (breakFlag)
-					{
-						break;
-					}
-				}
-
-				if (!flag)
-				{
-					break;
-				}
-			}
+			// A product is divided through its first factor.
+			_items[0].Divide(value);
 
 			CalculateValue();
 		}
