@@ -79,9 +79,7 @@ namespace FenlaFen.Math
 
 		public override bool Equals(object obj)
 		{
-			// Calls object.Equals, which compares references, so two separate units with equal
-			// fields are not equal here.
-			return obj != null && obj is Unit && base.Equals(obj as Unit);
+			return obj != null && obj is Unit && Equals(obj as Unit);
 		}
 
 		public bool Equals(Unit obj)
@@ -130,7 +128,7 @@ namespace FenlaFen.Math
 			{
 				throw new Exception("Can't convert to other type unit.");
 			}
-			return 0;
+			return otherUnit.ConvertFromBase(ConvertToBase(value));
 		}
 
 		public float ConvertTo(Unit otherUnit, float value)
@@ -139,7 +137,7 @@ namespace FenlaFen.Math
 			{
 				throw new Exception("Can't convert to other type unit.");
 			}
-			return 0;
+			return (float)ConvertTo(otherUnit, (decimal)value);
 		}
 
 		/// <summary>
@@ -159,29 +157,26 @@ namespace FenlaFen.Math
 		{
 			switch (type)
 			{
-				case UnitType.Area: return new Unit("m", type); //Pole powierzchni
-				case UnitType.Bytes: return new Unit("m", type); //Bajty
-				case UnitType.Density: return new Unit("m", type); //Gęstość
-				case UnitType.Energy: return new Unit("m", type); //Energia
-				case UnitType.Force: return new Unit("m", type); //Siła
+				case UnitType.Area: return new Unit("m²", type); //Pole powierzchni
+				case UnitType.Bytes: return new Unit("B", type); //Bajty
+				case UnitType.Density: return new Unit("kg/m³", type); //Gęstość
+				case UnitType.Energy: return new Unit("J", type); //Energia
+				case UnitType.Force: return new Unit("N", type); //Siła
 				case UnitType.Length: return new Unit("m", type); //Długość
 				case UnitType.Mass: return new Unit("kg", type); //Masa
-				case UnitType.Power: return new Unit("m", type); //Moc
-				case UnitType.Pressure: return new Unit("m", type); //Ciśńnienie
+				case UnitType.Power: return new Unit("W", type); //Moc
+				case UnitType.Pressure: return new Unit("Pa", type); //Ciśńnienie
 				case UnitType.Speed: return new Unit("m/s", type); //Szybkość
 				case UnitType.Temperature: return new Unit("c", type); //Temperatura
-				case UnitType.Volume: return new Unit("m", type); //Objętość
+				case UnitType.Volume: return new Unit("m³", type); //Objętość
 				case UnitType.Time: return new Unit("s", type); //Czas
 				default: return new Unit("", UnitType.None);
 			}
 		}
 
-		/// <summary>
-		/// Calls Equals on left, so a null left operand throws.
-		/// </summary>
 		public static bool operator !=(Unit left, Unit right)
 		{
-			return !left.Equals(right);
+			return !(left == right);
 		}
 
 		public static bool operator ==(Unit left, Unit right)
