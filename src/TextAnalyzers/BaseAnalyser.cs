@@ -4,10 +4,10 @@ using System.Collections.Generic;
 namespace FenlaFen.Math.TextAnalyzers
 {
 	/// <summary>
-	/// Parses a MathText header of the form save names, then $, then an optional [parameters] list,
+	/// Parses a MathText header of the form $, then save names, then an optional [parameters] list,
 	/// then an expression written as (...) or #name(...).
 	/// </summary>
-	internal class BaseAnalyser
+	public class BaseAnalyser
 	{
 		/// <summary>
 		/// pos is advanced past the consumed text. A null data dictionary is replaced with an empty
@@ -40,20 +40,21 @@ namespace FenlaFen.Math.TextAnalyzers
 					varName += text[pos];
 					nextVarNameFlag = false;
 					varNameFlag = true;
+					vars = false;
 				}
 				else if (!Char.IsWhiteSpace(text[pos]))
 				{
-					if (vars || (IsMathText && !varNameFlag))
+					if (vars)
 					{
 						throw new ArgumentException("Niepoprawna deklaracja listy nazw zmiennych do zapisu na pozycji " + pos.ToString() + ".");
 					}
-					else if (IsMathText && !nextVarNameFlag)
+					else if (varNameFlag && !nextVarNameFlag)
 					{
 						if (!saveNames.Contains(varName))
 						{
 							saveNames.Add(varName);
-							varName = "";
 						}
+						varName = "";
 						nextVarNameFlag = true;
 					}
 
@@ -89,6 +90,7 @@ namespace FenlaFen.Math.TextAnalyzers
 						string t = text.Substring(pos, end - pos);
 						TextExpressionAnalyzer analyzer = new TextExpressionAnalyzer(data);
 						expression = analyzer.GetExpression(ref t);
+						pos = end;
 					}
 					else if (text[pos] == '(')
 					{
@@ -106,8 +108,8 @@ namespace FenlaFen.Math.TextAnalyzers
 				pos++;
 			}
 
-			// The save names are kept only when the name list was closed by a following character.
-			if (nextVarNameFlag)
+			// Names from the list and from save= are kept; with none, SaveNames stays null.
+			if (saveNames.Count > 0)
 			{
 				parameters.SaveNames = saveNames.ToArray();
 			}
@@ -165,6 +167,7 @@ namespace FenlaFen.Math.TextAnalyzers
 					}
 				}
 			}
+			pos = length;
 		}
 
 		/// <summary>
@@ -181,15 +184,20 @@ namespace FenlaFen.Math.TextAnalyzers
 			{
 				nextPos = text.IndexOf('(', pos);
 				endPos = text.IndexOf(')', pos);
+				if (endPos == -1)
+				{
+					break;
+				}
 				if (nextPos == -1 || nextPos > endPos)
 				{
 					count -= 1;
+					pos = endPos + 1;
 				}
 				else
 				{
 					count += 1;
+					pos = nextPos + 1;
 				}
-				pos = endPos;
 			}
 
 			if (endPos == -1)

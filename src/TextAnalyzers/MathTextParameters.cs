@@ -6,7 +6,7 @@ namespace FenlaFen.Math.TextAnalyzers
     /// Option bag with no validation; a new instance calculates step by step and shows the result,
     /// but does not save and has no save names.
     /// </summary>
-    class MathTextParameters
+    public class MathTextParameters
     {
         /// <summary>
         /// Stays null until set, so readers must handle null as well as an empty array.

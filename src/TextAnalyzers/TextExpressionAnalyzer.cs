@@ -7,7 +7,7 @@ namespace FenlaFen.Math.TextAnalyzers
     /// Single-pass parser for digits, variable names looked up in data, parentheses, and '#'
     /// followed by a bracket. Each nested bracket uses its own parser instance.
     /// </summary>
-    internal class TextExpressionAnalyzer
+    public class TextExpressionAnalyzer
     {
         string zmienna = "";
         string wartosc = "";
@@ -19,12 +19,12 @@ namespace FenlaFen.Math.TextAnalyzers
         List<BaseNumber> groupNumerator;
         List<BaseNumber> groupDenominator;
 
-        internal TextExpressionAnalyzer(Dictionary<string, decimal> data)
+        public TextExpressionAnalyzer(Dictionary<string, decimal> data)
         {
             this.data = data;
         }
 
-        internal decimal GetValue(ref string text)
+        public decimal GetValue(ref string text)
         {
             int pos = 0;
             return GetValue(ref text, ref pos);
@@ -37,7 +37,7 @@ namespace FenlaFen.Math.TextAnalyzers
             return ex.Value;
         }
 
-        internal Expression GetExpression(ref string text)
+        public Expression GetExpression(ref string text)
         {
             int start = 0;
             return GetExpression(ref text, ref start);
@@ -106,11 +106,13 @@ namespace FenlaFen.Math.TextAnalyzers
                             } break;
 
                         case '+':
-                            currentIsMinus = true;
+                            this.AddGroup();
+                            currentIsMinus = false;
                             break;
 
                         case '-':
-                            currentIsMinus = false;
+                            this.AddGroup();
+                            currentIsMinus = true;
                             break;
 
                         case '/':
@@ -127,6 +129,7 @@ namespace FenlaFen.Math.TextAnalyzers
                 pos++;
             }
             this.CheckCanAddValue();
+            this.AddGroup();
             return expression;
         }
 
@@ -148,11 +151,12 @@ namespace FenlaFen.Math.TextAnalyzers
                 num.ChangeSign();
 
             if (currentIsFraction)
-                groupNumerator.Add(num);
-            else
                 groupDenominator.Add(num);
+            else
+                groupNumerator.Add(num);
             currentOperator = MathOperator.Multiplication;
             currentIsMinus = false;
+            currentIsFraction = false;
         }
 
         private void AddElement(Expression ex)
@@ -166,6 +170,24 @@ namespace FenlaFen.Math.TextAnalyzers
                 groupNumerator.Add(ex);
             currentOperator = MathOperator.Multiplication;
             currentIsMinus = false;
+            currentIsFraction = false;
+        }
+
+        /// <summary>
+        /// Zamyka grupę: iloczyn czynników licznika, podzielony przez iloczyn czynników mianownika,
+        /// staje się jednym składnikiem wyrażenia. Pusta grupa nic nie dodaje.
+        /// </summary>
+        private void AddGroup()
+        {
+            if (groupNumerator.Count == 0 && groupDenominator.Count == 0)
+                return;
+
+            BaseNumber item = new Term(groupNumerator.ToArray());
+            if (groupDenominator.Count > 0)
+                item = new Fraction(item.Value, new Term(groupDenominator.ToArray()).Value);
+            expression.Add(item);
+            groupNumerator.Clear();
+            groupDenominator.Clear();
         }
 
         /// <summary>

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using FenlaFen.Math.TextAnalyzers;
+using Xunit;
+
+namespace FenlaFen.Math.Tests
+{
+    public class TextAnalyzerTests
+    {
+        static decimal Eval(string text, Dictionary<string, decimal> data = null)
+        {
+            return new TextExpressionAnalyzer(data ?? new Dictionary<string, decimal>()).GetValue(ref text);
+        }
+
+        [Fact]
+        public void EvaluatesTextExpressions()
+        {
+            Assert.Equal(5m, Eval("2+3"));
+            Assert.Equal(14m, Eval("2+3*4"));
+            Assert.Equal(6m, Eval("10-4"));
+            Assert.Equal(1m, Eval("-2+3"));
+            Assert.Equal(20m, Eval("(2+3)*4"));
+            Assert.Equal(-4m, Eval("1-(2+3)"));
+            Assert.Equal(21m, Eval("((1+2)*(3+4))"));
+            Assert.Equal(5m, Eval("#f(2+3)"));
+        }
+
+        [Fact]
+        public void Division()
+        {
+            Assert.Equal(4m, Eval("8/2"));
+            Assert.Equal(0.25m, Eval("1/4"));
+            Assert.Equal(12m, Eval("8/2*3"));
+        }
+
+        [Fact]
+        public void Variables()
+        {
+            var data = new Dictionary<string, decimal> { { "a", 2 }, { "b", 3 }, { "c", 4 }, { "x", 5 } };
+            Assert.Equal(10m, Eval("a*b+c", data));
+            Assert.Equal(10m, Eval("2x", data));
+            ArgumentException e = Assert.Throws<ArgumentException>(() => Eval("2*y", data));
+            Assert.Contains("(y)", e.Message);
+        }
+
+        [Fact]
+        public void GetExpressionReturnsTheParsedSum()
+        {
+            string text = "2+3*4";
+            Expression e = new TextExpressionAnalyzer(new Dictionary<string, decimal>()).GetExpression(ref text);
+            Assert.Equal("<mn>2</mn><mo>+</mo><mn>3</mn><mo>*</mo><mn>4</mn>", e.ToString());
+        }
+
+        static decimal Run(string text, Dictionary<string, decimal> data, out MathTextParameters parameters)
+        {
+            return new MathTextAnalyzer().GetValue(text, data, out parameters);
+        }
+
+        [Fact]
+        public void RunsMathTextAndSavesTheResult()
+        {
+            var data = new Dictionary<string, decimal>();
+            MathTextParameters p;
+            Assert.Equal(5m, Run("$ x,y [csbs] (2+3)", data, out p));
+            Assert.Equal(new[] { "x", "y" }, p.SaveNames);
+            Assert.True(p.CalcutaleStepByStep);
+            Assert.Equal(5m, data["x"]);
+            Assert.Equal(5m, data["y"]);
+            Assert.Equal(10m, Run("$ (x+y)", data, out p));
+        }
+
+        [Fact]
+        public void MathTextForms()
+        {
+            var data = new Dictionary<string, decimal>();
+            MathTextParameters p;
+            Assert.Equal(5m, Run("$ (2+3)", data, out p));
+            Assert.Null(p.SaveNames);
+
+            Assert.Equal(2m, Run("$ [save=z, hide] (1+1)", data, out p));
+            Assert.Equal(new[] { "z" }, p.SaveNames);
+            Assert.False(p.Show);
+            Assert.Equal(2m, data["z"]);
+
+            Run("$ [onlyresult] (1)", data, out p);
+            Assert.False(p.CalcutaleStepByStep);
+
+            Assert.Equal(5m, Run("$ x #f(2+3)", data, out p));
+            Assert.Equal(new[] { "x" }, p.SaveNames);
+            Assert.Equal(21m, Run("$ ((1+2)*(3+4))", data, out p));
+        }
+
+        [Fact]
+        public void MathTextErrors()
+        {
+            var data = new Dictionary<string, decimal>();
+            MathTextParameters p;
+            Assert.Throws<ArgumentException>(() => Run("$ [bad] (1)", data, out p));
+            Assert.Throws<ArgumentException>(() => Run("$ [save=] (1)", data, out p));
+            Assert.Throws<ArgumentException>(() => Run("$ [csbs (1)", data, out p));
+            Assert.Throws<ArgumentException>(() => Run("$ ((1+2)", data, out p));
+            Assert.Throws<ArgumentException>(() => Run("$ x, [csbs] (1)", data, out p));
+            Assert.Throws<ArgumentException>(() => Run("$ $ (1)", data, out p));
+        }
+    }
+}
