@@ -545,15 +545,14 @@ namespace FenlaFen.Math.CartesianAxes
 
         public SpecialPointF DrawPointToUnitPoint(float x, float y)
         {
-            // Converts panel pixels to unit distances measured from the region's top-left corner,
-            // not from the origin.
-            return new SpecialPointF((x - _drawRegionInPixel.Left) * eXPixelToUnit,
-                (y - _drawRegionInPixel.Top) * eYPixelToUnit);
+            // The inverse of UnitPointToDrawPoint: panel pixels measured from the origin, Y flipped.
+            return new SpecialPointF((x + _drawRegionInPixel.Left - startPoint.X) * eXPixelToUnit,
+                (startPoint.Y - _drawRegionInPixel.Top - y) * eYPixelToUnit);
         }
 
         /// <summary>
-        /// Collects the union of the RangeOfDraw regions of all visible items in visible panels,
-        /// using only sides an item marks as limited. The union then starts from a default
+        /// Collects the union of the RangeOfDraw regions of all visible items, using only sides an
+        /// item marks as limited. The union then starts from a default
         /// DrawRegion, and the visible part forces its bounding sides to 0.
         /// </summary>
         void SetMaxDrawRegion()
@@ -561,10 +560,9 @@ namespace FenlaFen.Math.CartesianAxes
             DrawRegion max = new DrawRegion();
             for (int i = 0; i < _items.Count; i++)
             {
-                // Panels and item arrays share indices, since ItemsCollection.Add adds to both
-                // lists together and ClearPanels clears them together.
-                if (P_Items.Controls[i].Visible)
-                    for (int j = 0; j < _items[i].Length; j++)
+                // The items' own Visible counts (ShowHide sets it with the panel's), since a panel
+                // is not Visible before the form is shown.
+                for (int j = 0; j < _items[i].Length; j++)
                         if (_items[i][j].Visible)
                         {
                             DrawRegion region = _items[i][j].RangeOfDraw;
@@ -630,11 +628,13 @@ namespace FenlaFen.Math.CartesianAxes
             SetMaxDrawRegion();
             moveVectorX = 0;
             moveVectorY = 0;
-            // The zoom is chosen so that the items' Top and Right bounds fit into the available
-            // pixels. It is rounded up to a whole number and never left at 0, because a zero zoom
-            // would make every unit-to-pixel division fail or collapse.
-            _yZoomOut = ItemsDrawRegion.Top / ((_drawRegionInPixel.Bottom - _drawRegionInPixel.Top) / _yAxisPixelInUnit);
-            _xZoomOut = ItemsDrawRegion.Right / ((_drawRegionInPixel.Right - _drawRegionInPixel.Left) / _xAxisPixelInUnit);
+            // The zoom is chosen so that every side of the items' region fits into the same side
+            // of the view, laid out with no pan at the current zoom. It is rounded up to a whole
+            // number and never left at 0, because a zero zoom would make every unit-to-pixel
+            // division fail or collapse.
+            ActualizeMembers();
+            _yZoomOut *= System.Math.Max(GetZoomRatio(ItemsDrawRegion.Top, _drawRegion.Top), GetZoomRatio(ItemsDrawRegion.Bottom, _drawRegion.Bottom));
+            _xZoomOut *= System.Math.Max(GetZoomRatio(ItemsDrawRegion.Right, _drawRegion.Right), GetZoomRatio(ItemsDrawRegion.Left, _drawRegion.Left));
 
             _xZoomOut = (float)System.Math.Ceiling(_xZoomOut);
             _yZoomOut = (float)System.Math.Ceiling(_yZoomOut);
@@ -643,13 +643,20 @@ namespace FenlaFen.Math.CartesianAxes
             Invalidate(true);
         }
 
+        /// <summary>
+        /// How many times the view's side must grow to hold the items' side; 0 for a side at 0.
+        /// </summary>
+        private static float GetZoomRatio(float items, float view)
+        {
+            return view == 0 ? 0 : items / view;
+        }
+
         internal void AddPanel(ItemPanel panel)
         {
             P_Items.Controls.Add(panel);
-            // The new panel takes the pixel region's position. The size uses the Right and Bottom
-            // coordinates as width and height.
+            // The new panel takes the pixel region's position and size.
             panel.Location = new Point((int)_drawRegionInPixel.Left, (int)_drawRegionInPixel.Top);
-            panel.Size = new Size((int)_drawRegionInPixel.Right, (int)_drawRegionInPixel.Bottom);
+            panel.Size = new Size((int)(_drawRegionInPixel.Right - _drawRegionInPixel.Left), (int)(_drawRegionInPixel.Bottom - _drawRegionInPixel.Top));
             panel.MouseMove += CartesianAxesControl_MouseMove;
             panel.MouseDown += CartesianAxesControl_MouseDown;
             panel.MouseUp += CartesianAxesControl_MouseUp;
@@ -776,6 +783,10 @@ namespace FenlaFen.Math.CartesianAxes
         {
             if (AutoZoom)
                 return;
+            // Over an item panel the pointer comes in the panel's coordinates; the bands are
+            // measured in the control's.
+            Point p = PointToClient(((Control)sender).PointToScreen(e.Location));
+            e = new MouseEventArgs(e.Button, e.Clicks, p.X, p.Y, e.Delta);
             // While changeCursor is set, the Cursor property writes to the backing field instead
             // of the control, so pan cursors are stored there. It is cleared only when the pointer
             // is outside every 30-pixel edge band.
@@ -1238,7 +1249,7 @@ namespace FenlaFen.Math.CartesianAxes
             for (int i = 0; i < P_Items.Controls.Count; i++)
             {
                 (P_Items.Controls[i]).Location = new Point((int)_drawRegionInPixel.Left - this.Padding.Left, (int)_drawRegionInPixel.Top - this.Padding.Top);
-                (P_Items.Controls[i]).Size = new Size((int)_drawRegionInPixel.Right, (int)_drawRegionInPixel.Bottom);
+                (P_Items.Controls[i]).Size = new Size((int)(_drawRegionInPixel.Right - _drawRegionInPixel.Left), (int)(_drawRegionInPixel.Bottom - _drawRegionInPixel.Top));
             }
         }
 

@@ -20,8 +20,8 @@ namespace FenlaFen.Math.CartesianAxes
         public float X
         {
             get { return _x; }
-            // The range is recomputed only when the value actually changes.
-            set { if (_x != value) { _x = value; CalculateRange(); } }
+            // The range is recomputed, and the item redrawn, only when the value actually changes.
+            set { if (_x != value) { _x = value; CalculateRange(); Invalidate(); } }
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace FenlaFen.Math.CartesianAxes
         public float Y
         {
             get { return _y; }
-            set { if (_y != value) { _y = value; CalculateRange(); } }
+            set { if (_y != value) { _y = value; CalculateRange(); Invalidate(); } }
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace FenlaFen.Math.CartesianAxes
         public void CalculateRange()
         {
             // A point covers a zero-size region whose corners are both (x, y).
-            _drawRegion = new DrawRegion(_x, _y, _x, _y);
+            _drawRegion = new DrawRegion(_x, _x, _y, _y);
         }
 
         #endregion Method

@@ -11,7 +11,6 @@ namespace FenlaFen.Math.CartesianAxes
     {
         private PointF[] _points;
         private Pen _drawPen;
-        private DrawRegion _range;
 
         #region Event
 
@@ -31,9 +30,9 @@ namespace FenlaFen.Math.CartesianAxes
         public PointF[] Points
         {
             get { return _points; }
-            // The range is recalculated before the event is raised, so handlers see the new
+            // The range is recalculated before the events are raised, so handlers see the new
             // bounds.
-            set { _points = value;  CalculateRange(); if (ChangedRangeOfDraw != null) ChangedRangeOfDraw(this); }
+            set { _points = value;  CalculateRange(); Invalidate(); if (ChangedRangeOfDraw != null) ChangedRangeOfDraw(this); }
         }
 
         /// <summary>
@@ -43,14 +42,6 @@ namespace FenlaFen.Math.CartesianAxes
         {
             get { return _drawPen; }
             set { _drawPen = value; }
-        }
-
-        /// <summary>
-        /// Диапазон рисования
-        /// </summary>
-        public DrawRegion RangeOfDraw
-        {
-            get { return _range; }
         }
 
         #endregion Property
@@ -118,7 +109,7 @@ namespace FenlaFen.Math.CartesianAxes
                     maxY = _points[i].Y;
             }
 
-            _range = new DrawRegion(minX, minY, maxX, maxY);
+            _drawRegion = new DrawRegion(minX, maxX, maxY, minY);
         }
     }
 }

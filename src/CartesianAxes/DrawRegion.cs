@@ -112,9 +112,8 @@ namespace FenlaFen.Math.CartesianAxes
         /// </summary>
         public bool Contains(float x, float y)
         {
-            // Expects top ≤ bottom, as in screen coordinates; with top greater than bottom it
-            // always returns false.
-            return x >= _left && x <= _right && y >= _top && y <= _bottom;
+            // Top is the upper value, as in ContainsLine and the control's regions.
+            return x >= _left && x <= _right && y <= _top && y >= _bottom;
         }
 
         /// <summary>
@@ -128,8 +127,7 @@ namespace FenlaFen.Math.CartesianAxes
                 return false;
             if (x0 > _right && xE > _right)
                 return false;
-            // Here top is treated as the upper value, unlike Contains, which treats top as the
-            // lower bound.
+            // Top is treated as the upper value.
             if (y0 > _top && yE > _top)
                 return false;
             if (y0 < _bottom && yE < _bottom)

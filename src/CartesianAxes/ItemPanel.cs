@@ -16,15 +16,24 @@ namespace FenlaFen.Math.CartesianAxes
 		#region Override
 
 		/// <summary>
-		/// Background painting is skipped so the parent's drawing stays visible under the items.
+		/// The transparent background shows the parents' drawing (the axes); the visible panels
+		/// below this one in z-order are painted over it, so every group shows even where the
+		/// transparent window style is not honoured.
 		/// </summary>
-		protected override void OnPaintBackground(PaintEventArgs pevent) { }
+		protected override void OnPaintBackground(PaintEventArgs pevent)
+		{
+			base.OnPaintBackground(pevent);
+			if (Parent == null) return;
+			for (int i = Parent.Controls.Count - 1; i > Parent.Controls.IndexOf(this); i--)
+			{
+				ItemPanel below = Parent.Controls[i] as ItemPanel;
+				if (below != null && below.Visible) below.OnPaint(pevent);
+			}
+		}
 
 		protected override void OnMove(EventArgs e)
 		{
-			// Moving the control recreates its window handle so the transparent extended style is
-			// applied again and the parent shows through at the new place.
-			this.RecreateHandle();
+			base.OnMove(e);
 		}
 
 		protected override CreateParams CreateParams
@@ -113,12 +122,13 @@ namespace FenlaFen.Math.CartesianAxes
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			// Drawing is skipped when there are no items or the axes turn item drawing off.
+			// Drawing is skipped when there are no items or the axes turn item drawing off, and
+			// hidden items are not drawn.
 			if (_items != null && _cartesianAxes.DrawItems)
 			{
 				for (int a = 0; a < _items.Length; a++)
 				{
-					_items[a].Draw(e.Graphics, _cartesianAxes);
+					if (_items[a].Visible) _items[a].Draw(e.Graphics, _cartesianAxes);
 				}
 			}
 		}
