@@ -191,14 +191,13 @@ namespace FenlaFen.Math
 
         public override void Add(BaseNumber value)
         {
+            _isFinallyValue = false;
             if (IsSymbol && value.IsSymbol && EqualsSymbols(this, value))
             {
                 // A term with matching symbols is appended as the same object, not a clone.
                 _items.Add(value);
-                _isFinallyValue = false;
                 return;
             }
-            _isFinallyValue = false;
 
             // Other terms are cloned, so later steps that change the terms in place leave the
             // caller's objects untouched.
