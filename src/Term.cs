@@ -171,13 +171,13 @@ namespace FenlaFen.Math
 					}
 				}
 			}
-			if (_itemsCount == 1 && _items[0].IsFinallyValue && _power != null)
-			{
-				_items[0].CalcutalePower(_power);
-				_power = null;
-			}
 			if (_itemsCount == 1 && _items[0].IsFinallyValue)
 			{
+				if (_power != null)
+				{
+					_items[0].CalcutalePower(_power);
+					_power = null;
+				}
 				_isFinallyValue = true;
 				return false;
 			}
