@@ -31,6 +31,8 @@ namespace FenlaFen.Math.Tests
             Assert.Equal(4m, Eval("8/2"));
             Assert.Equal(0.25m, Eval("1/4"));
             Assert.Equal(12m, Eval("8/2*3"));
+            Assert.Equal(-6m, Eval("3*-2"));
+            Assert.Equal(-3m, Eval("6/-2"));
         }
 
         [Fact]
@@ -39,6 +41,8 @@ namespace FenlaFen.Math.Tests
             var data = new Dictionary<string, decimal> { { "a", 2 }, { "b", 3 }, { "c", 4 }, { "x", 5 } };
             Assert.Equal(10m, Eval("a*b+c", data));
             Assert.Equal(10m, Eval("2x", data));
+            Assert.Equal(2.5m, Eval("x*0.5", data));
+            Assert.Equal(2.75m, Eval("2,5+0,25", data));
             ArgumentException e = Assert.Throws<ArgumentException>(() => Eval("2*y", data));
             Assert.Contains("(y)", e.Message);
         }

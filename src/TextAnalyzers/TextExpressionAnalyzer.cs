@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace FenlaFen.Math.TextAnalyzers
 {
@@ -59,8 +60,8 @@ namespace FenlaFen.Math.TextAnalyzers
             while (pos < text.Length && text[pos] != ')')
             {
                 // Digits that come after letters become part of the variable name, so x2 is a
-                // single variable.
-                if (Char.IsNumber(text[pos]))
+                // single variable. A '.' or ',' after the digits of a number belongs to that number.
+                if (Char.IsNumber(text[pos]) || (wartosc.Length > 0 && (text[pos] == '.' || text[pos] == ',')))
                 {
                     if (zmienna.Length > 0) zmienna += text[pos]; else wartosc += text[pos];
                 }
@@ -74,8 +75,7 @@ namespace FenlaFen.Math.TextAnalyzers
                 }
                 else
                 {
-                    // Any other character ends the pending number or variable, so ',' and '.'
-                    // split a literal rather than acting as decimal separators.
+                    // Any other character ends the pending number or variable.
                     this.CheckCanAddValue();
 
                     switch (text[pos])
@@ -105,19 +105,21 @@ namespace FenlaFen.Math.TextAnalyzers
                                 this.AddElement(er);
                             } break;
 
+                        // Only after an element does a sign close the group; after '*', '/' or ':' it is the next factor's.
                         case '+':
-                            this.AddGroup();
+                            if (currentOperator == MathOperator.Addition) this.AddGroup();
                             currentIsMinus = false;
                             break;
 
                         case '-':
-                            this.AddGroup();
+                            if (currentOperator == MathOperator.Addition) this.AddGroup();
                             currentIsMinus = true;
                             break;
 
                         case '/':
                         case ':':
                             currentIsFraction = true;
+                            currentOperator = MathOperator.Division;
                             break;
 
                         case '*':
@@ -154,7 +156,7 @@ namespace FenlaFen.Math.TextAnalyzers
                 groupDenominator.Add(num);
             else
                 groupNumerator.Add(num);
-            currentOperator = MathOperator.Multiplication;
+            currentOperator = MathOperator.Addition;
             currentIsMinus = false;
             currentIsFraction = false;
         }
@@ -168,7 +170,7 @@ namespace FenlaFen.Math.TextAnalyzers
                 groupDenominator.Add(ex);
             else
                 groupNumerator.Add(ex);
-            currentOperator = MathOperator.Multiplication;
+            currentOperator = MathOperator.Addition;
             currentIsMinus = false;
             currentIsFraction = false;
         }
@@ -224,8 +226,8 @@ namespace FenlaFen.Math.TextAnalyzers
         private void AddValue()
         {
             decimal value;
-            // The literal is parsed with the current culture.
-            if (Decimal.TryParse(wartosc, out value))
+            // The literal is parsed with the invariant culture; ',' is read as '.'.
+            if (Decimal.TryParse(wartosc.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
             {
                 this.AddElement(value);
                 wartosc = "";
