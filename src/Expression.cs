@@ -85,6 +85,11 @@ namespace FenlaFen.Math
             }
         }
 
+        internal int ItemsCount
+        {
+            get { return _items.Count; }
+        }
+
         #endregion Property
 
         public Expression(params BaseNumber[] items) : this("", items)

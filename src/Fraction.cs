@@ -177,6 +177,11 @@ namespace FenlaFen.Math
         /// Zwraca ułamek w postaci MathMl.
         /// </summary>
         /// <returns></returns>
+        public override string ToString()
+        {
+            return ToString(false);
+        }
+
         public string ToString(bool alwaysShowAsFraction)
         {
             // Reads _denominator.Value even when alwaysShowAsFraction is true, which may evaluate

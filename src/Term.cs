@@ -110,11 +110,14 @@ namespace FenlaFen.Math
 
 		public override string ToString()
 		{
-			// Each factor shows its own sign.
-			string text = _items[0].ToString();
-			for (int a = 1; a < _itemsCount; a++)
+			// Each factor shows its own sign; a sum of more than one item stands in brackets.
+			string text = "";
+			for (int a = 0; a < _itemsCount; a++)
 			{
-				text += "<mo>*</mo>" + _items[a].ToString();
+				string item = _items[a].ToString();
+				if (_items[a] is Expression && ((Expression)_items[a]).ItemsCount > 1)
+					item = "<mo>(</mo>" + item + "<mo>)</mo>";
+				text += (a > 0 ? "<mo>*</mo>" : "") + item;
 			}
 
 			return text + GetSymbolsString();

@@ -7,6 +7,11 @@ namespace FenlaFen.Math.Tests
 {
     public class TextAnalyzerTests
     {
+        static string MathML(string text)
+        {
+            return new TextExpressionAnalyzer(new Dictionary<string, decimal>()).GetExpression(ref text).ToString();
+        }
+
         static decimal Eval(string text, Dictionary<string, decimal> data = null)
         {
             return new TextExpressionAnalyzer(data ?? new Dictionary<string, decimal>()).GetValue(ref text);
@@ -50,9 +55,9 @@ namespace FenlaFen.Math.Tests
         [Fact]
         public void GetExpressionReturnsTheParsedSum()
         {
-            string text = "2+3*4";
-            Expression e = new TextExpressionAnalyzer(new Dictionary<string, decimal>()).GetExpression(ref text);
-            Assert.Equal("<mn>2</mn><mo>+</mo><mn>3</mn><mo>*</mo><mn>4</mn>", e.ToString());
+            Assert.Equal("<mn>2</mn><mo>+</mo><mn>3</mn><mo>*</mo><mn>4</mn>", MathML("2+3*4"));
+            Assert.Equal("<mfrac><mrow><mn>1</mn></mrow><mrow><mn>2</mn></mrow></mfrac><mo>+</mo><mn>3</mn>", MathML("1/2+3"));
+            Assert.Equal("<mo>(</mo><mn>2</mn><mo>+</mo><mn>3</mn><mo>)</mo><mo>*</mo><mn>4</mn>", MathML("(2+3)*4"));
         }
 
         static decimal Run(string text, Dictionary<string, decimal> data, out MathTextParameters parameters)
