@@ -173,15 +173,15 @@ namespace FenlaFen.Math
             return false;
         }
 
-        /// <summary>
-        /// Zwraca ułamek w postaci MathMl.
-        /// </summary>
-        /// <returns></returns>
         public override string ToString()
         {
             return ToString(false);
         }
 
+        /// <summary>
+        /// Zwraca ułamek w postaci MathMl.
+        /// </summary>
+        /// <returns></returns>
         public string ToString(bool alwaysShowAsFraction)
         {
             // Reads _denominator.Value even when alwaysShowAsFraction is true, which may evaluate
