@@ -411,9 +411,9 @@ namespace FenlaFen.Math
             {
                 _finallyInteger = 1;
                 _finallyNumerator = 0;
-                // Dividing by the same symbols sets the numerator to 0 and the denominator to 1
-                // and marks the fraction as finished.
-                _numerator.Value = 0;
+                // Dividing by the same symbols gives 1: the numerator and the denominator are set
+                // to 1 and the fraction is marked as finished.
+                _numerator.Value = 1;
                 _denominator.Value = 1;
                 _isFinallyValue = true;
             }

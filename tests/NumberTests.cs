@@ -38,6 +38,18 @@ namespace FenlaFen.Math.Tests
             Assert.Equal(-6m, n.Value);
             n.Multiply(-1m);
             Assert.Equal(6m, n.Value);
+
+            n = new Number(-5);
+            n.Subtract(3m);
+            Assert.Equal(-8m, n.Value);
+
+            n = new Number(0);
+            n.Add(-3m);
+            Assert.Equal(-3m, n.Value);
+
+            n = new Number(-3);
+            n.Value = 3;
+            Assert.Equal(3m, n.Value);
         }
 
         [Fact]
@@ -138,7 +150,10 @@ namespace FenlaFen.Math.Tests
         [Fact]
         public void DivisorsAndReduction()
         {
-            Assert.Equal(new[] { 2m, 3m, 4m, 6m, 12m }, new Number(12).Divisors);
+            Number twelve = new Number(12);
+            Assert.Equal(new[] { 2m, 3m, 4m, 6m, 12m }, twelve.Divisors);
+            twelve.Divide(2m);
+            Assert.Equal(new[] { 2m, 3m, 6m }, twelve.Divisors);
             Assert.Contains(3m, new Number(9).Divisors);
 
             decimal nwd;
@@ -160,6 +175,19 @@ namespace FenlaFen.Math.Tests
             Assert.Empty(x.Symbols);
             Assert.Equal(2m, xy.Value);
             Assert.Equal(3m, x.Value);
+
+            // x against x squared, in both orders: only one x is cut from each side.
+            Number square = new Number("x", 2);
+            square.Multiply(new Number("x", 1));
+            x = new Number("x", 3);
+            Assert.True(BaseNumber.TryReduce(x, square));
+            Assert.Empty(x.Symbols);
+            Assert.Equal(new[] { "x" }, square.Symbols);
+            square.Multiply(new Number("x", 1));
+            x = new Number("x", 3);
+            Assert.True(BaseNumber.TryReduce(square, x));
+            Assert.Equal(new[] { "x" }, square.Symbols);
+            Assert.Empty(x.Symbols);
 
             Assert.True(Number.NWD(12, 8, out nwd));
             Assert.Equal(4m, nwd);
