@@ -336,8 +336,8 @@ namespace FenlaFen.Math
 
         /// <summary>
         /// Keeps a divisor of the first term only if it is found in every other term. The counter
-        /// starts at 1 for the first term and must reach the item count. For example, {6,3,2,1} and
-        /// {4,2,1} give {2,1}.
+        /// starts at 1 for the first term and must reach the item count; the decimal lists are
+        /// ascending. For example, {2,3,6} and {2,4} give {2}.
         /// </summary>
         private void CalcutaleDivisors()
         {
@@ -355,11 +355,11 @@ namespace FenlaFen.Math
                     {
                         if (_items[j].Divisors[k] == _items[0].Divisors[i])
                             counter++;
-                        else if (_items[j].Divisors[k] < _items[0].Divisors[i])
+                        else if (_items[j].Divisors[k] > _items[0].Divisors[i])
                             break;
                     }
 
-                    if (counter <= i) // выходим, если текущий делитель уже не встречается в следующем элементе выражения
+                    if (counter <= j) // выходим, если текущий делитель уже не встречается в следующем элементе выражения
                         break;
                 }
 
@@ -379,7 +379,7 @@ namespace FenlaFen.Math
                             counter++;
                     }
 
-                    if (counter < i) // выходим, если текущий делитель уже не встречается в следующем элементе выражения
+                    if (counter <= j) // выходим, если текущий делитель уже не встречается в следующем элементе выражения
                         break;
                 }
 
@@ -389,11 +389,11 @@ namespace FenlaFen.Math
                 counter = 1;
             }
 
-            for (int i = 0; i < _items[0].ComplexDivisors.Length; i++)
+            for (int i = 0; _items[0].ComplexDivisors != null && i < _items[0].ComplexDivisors.Length; i++)
             {
                 for (int j = 1; j < _items.Count; j++)
                 {
-                    for (int k = 0; k < _items[j].ComplexDivisors.Length; k++)
+                    for (int k = 0; _items[j].ComplexDivisors != null && k < _items[j].ComplexDivisors.Length; k++)
                     {
                         // Complex divisors match only when they are the same object, not merely
                         // equal values.
@@ -401,7 +401,7 @@ namespace FenlaFen.Math
                             counter++;
                     }
 
-                    if (counter < i) // выходим, если текущий делитель уже не встречается в следующем элементе выражения
+                    if (counter <= j) // выходим, если текущий делитель уже не встречается в следующем элементе выражения
                         break;
                 }
 

@@ -70,8 +70,8 @@ namespace FenlaFen.Math
 
 		public Term(string symbol, BaseNumber[] numbers, int startIndex, int count)
 		{
-			if (numbers == null || numbers.Length == 0) { throw new ArgumentException("numbers", "Argument can't be null or empty."); }
-			if (count <= 0) { throw new ArgumentException("count", "Term have to consist of at last one item."); }
+			if (numbers == null || numbers.Length == 0) { throw new ArgumentException("Argument can't be null or empty.", "numbers"); }
+			if (count <= 0) { throw new ArgumentException("Term have to consist of at last one item.", "count"); }
 			if (startIndex < 0 || startIndex + count > numbers.Length) { throw new ArgumentException("startIndex"); }
 
 			this._symbols = symbol == "" ? new string[0] : new string[1] { symbol };
@@ -202,7 +202,7 @@ namespace FenlaFen.Math
 		{
 			if (!IsFinallyValue) { return false; }
 
-			for (int a = 0; a < _items.Length; a++)
+			for (int a = 0; a < _itemsCount; a++)
 			{
 				_items[a].AddToPower(number);
 				_items[a].CalcutalePower();
@@ -236,6 +236,7 @@ namespace FenlaFen.Math
 			{
 				this._items[0].Add(value);
 				_isFinallyValue = _items[0].IsFinallyValue;
+				_knowDivisors = false;
 			}
 			else
 			{
@@ -254,6 +255,7 @@ namespace FenlaFen.Math
 				this._items[0].Symbols.Length == 0 && value.Symbols.Length == 0 && value.IsFinallyValue && !value.IsComplexFinallyValue)
 			{
 				this._items[0].Subtract(value);
+				_knowDivisors = false;
 			}
 			else
 			{
@@ -289,6 +291,7 @@ namespace FenlaFen.Math
 				}
 			}
 			_isFinallyValue = false;
+			_knowDivisors = false;
 		}
 
 		public override void Divide(BaseNumber value)
@@ -302,6 +305,7 @@ namespace FenlaFen.Math
 
 			// A product is divided through its first factor.
 			_items[0].Divide(value);
+			_knowDivisors = false;
 
 			CalculateValue();
 		}

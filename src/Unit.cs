@@ -90,20 +90,20 @@ namespace FenlaFen.Math
 		}
 
 		/// <summary>
-		/// Returns false with coefficient 1 when the two units cannot be related. When both units
-		/// have a base unit, the smaller coefficient is divided by the larger, so the result is
+		/// Returns false with coefficient 1 when the two units cannot be related. For two units of
+		/// one type, the smaller coefficient is divided by the larger, so the result is
 		/// never above 1. For example, coefficients 1000 and 1 give 0.001 in either order.
 		/// </summary>
 		public bool GetCoefficient(Unit otherUnit, out decimal coefficient)
 		{
-			// Two units without any base unit are treated as convertible at 1, even if their types
-			// differ.
-			if (Equals(otherUnit) || (!_hasBaseUnit && !otherUnit._hasBaseUnit))
+			// Two units of one type without any base unit are treated as convertible at 1. A unit
+			// without a base unit is itself a base, with coefficient 1.
+			if (Equals(otherUnit) || (!_hasBaseUnit && !otherUnit._hasBaseUnit && otherUnit._type == _type))
 			{
 				coefficient = 1;
 				return true;
 			}
-			else if (otherUnit._type == _type && _hasBaseUnit && otherUnit._hasBaseUnit)
+			else if (otherUnit._type == _type)
 			{
 				if (_coefficientToBase > otherUnit._coefficientToBase)
 				{
@@ -181,7 +181,7 @@ namespace FenlaFen.Math
 
 		public static bool operator ==(Unit left, Unit right)
 		{
-			return Object.Equals(left, right) || left.Equals(right);
+			return Object.Equals(left, right) || ((object)left != null && left.Equals(right));
 		}
 
 		/// <summary>

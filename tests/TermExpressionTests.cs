@@ -80,6 +80,15 @@ namespace FenlaFen.Math.Tests
             t.Value = 5;
             t.Multiply(4m);
             Assert.Equal(20m, t.Value);
+
+            t = new Term(N(6));
+            Assert.Equal(new[] { 2m, 3m, 6m }, t.Divisors);
+            t.Multiply(5m);
+            Assert.Contains(5m, t.Divisors);
+            t = new Term(N(6));
+            Assert.Equal(new[] { 2m, 3m, 6m }, t.Divisors);
+            t.Add(2m);
+            Assert.Equal(new[] { 2m, 4m, 8m }, t.Divisors);
         }
 
         [Fact]
@@ -95,6 +104,11 @@ namespace FenlaFen.Math.Tests
             t = new Term(N(2), N(3));
             t.AddToPower(1m);
             Assert.Equal(36m, t.Value);
+
+            // The merged factors leave empty slots behind.
+            t = new Term(N(2), N(3));
+            Assert.Equal(6m, t.Value);
+            Assert.True(t.CalcutalePower(N(1)));
         }
 
         [Fact]
@@ -134,6 +148,8 @@ namespace FenlaFen.Math.Tests
             e = new Expression(N(3), N(4));
             e.Divide(2m);
             Assert.Equal(3.5m, e.Value);
+
+            Assert.Equal(new[] { 2m, 3m, 6m }, new Expression(N(6), N(12), N(18)).Divisors);
         }
 
         [Fact]

@@ -24,6 +24,16 @@ namespace FenlaFen.Math.Tests
             Exception e = Assert.Throws<Exception>(() => M.ConvertTo(kg, 1m));
             Assert.Equal("Can't convert to other type unit.", e.Message);
             Assert.Throws<Exception>(() => M.ConvertTo(kg, 1f));
+            decimal k;
+            Assert.False(Unit.GetBaseUnit(UnitType.Mass).GetCoefficient(Unit.GetBaseUnit(UnitType.Time), out k));
+        }
+
+        [Fact]
+        public void BaseUnitRelatesToDerivedUnit()
+        {
+            decimal k;
+            Assert.True(Unit.GetBaseUnit(UnitType.Length).GetCoefficient(Km, out k));
+            Assert.Equal(0.001m, k);
         }
 
         [Fact]
@@ -39,6 +49,7 @@ namespace FenlaFen.Math.Tests
 
             Unit none = null;
             Assert.False(none != null);
+            Assert.False(none == Km);
         }
 
         [Fact]
