@@ -28,6 +28,7 @@ namespace FenlaFen.Math.Tests
             Assert.Equal(-4m, Eval("1-(2+3)"));
             Assert.Equal(21m, Eval("((1+2)*(3+4))"));
             Assert.Equal(5m, Eval("#f(2+3)"));
+            Assert.Throws<ArgumentException>(() => Eval("2+#f"));
         }
 
         [Fact]

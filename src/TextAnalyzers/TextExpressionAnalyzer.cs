@@ -96,9 +96,10 @@ namespace FenlaFen.Math.TextAnalyzers
                             } break;
                         case '#':
                             {
-                                // '#' skips to the next '('; if there is none, pos becomes 0 and
-                                // parsing starts again from the start.
+                                // '#' skips to the next '('; without one the text is invalid.
                                 int i = text.IndexOf('(', pos + 1);
+                                if (i == -1)
+                                    throw new ArgumentException("Niepoprawna deklaracja funkcji na pozycji " + pos.ToString() + ".", "text");
                                 pos = i + 1;
                                 TextExpressionAnalyzer temp = new TextExpressionAnalyzer(data);
                                 Expression er = temp.GetExpression(ref text, ref pos);
