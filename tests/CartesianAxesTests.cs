@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Threading;
@@ -72,6 +73,27 @@ namespace FenlaFen.Math.Tests
             ICartesianAxesItem curve = new Curve(new PointF(-4, 4), new PointF(0, 0), new PointF(4, 4));
             AssertRegion(-4, 4, 4, 0, curve.RangeOfDraw);
             AssertRegion(2, 2, 1, 1, new Coordinate(2, 1).RangeOfDraw);
+        }
+
+        [Fact]
+        public void SinglePointCurveDraws()
+        {
+            using (Bitmap picture = new Bitmap(50, 50))
+            using (Graphics g = Graphics.FromImage(picture))
+                new Curve(new PointF(1, 1)).Draw(g, new CartesianAxesControl());
+        }
+
+        [Fact]
+        public void DesignerKeepsAutoZoomAndVisiblePart()
+        {
+            CartesianAxesControl axes = new CartesianAxesControl();
+            PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(axes);
+            Assert.False(properties["AutoZoom"].ShouldSerializeValue(axes));
+            Assert.False(properties["VisiblePart"].ShouldSerializeValue(axes));
+            axes.AutoZoom = true;
+            axes.VisiblePart = CartesianAxesPart.Fourth;
+            Assert.True(properties["AutoZoom"].ShouldSerializeValue(axes));
+            Assert.True(properties["VisiblePart"].ShouldSerializeValue(axes));
         }
 
         [Fact]

@@ -216,7 +216,7 @@ namespace FenlaFen.Math.CartesianAxes
             }
         }
 
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         [Category("Appearance")]
         public bool AutoZoom
         {
@@ -361,7 +361,7 @@ namespace FenlaFen.Math.CartesianAxes
             }
         }
 
-        [DefaultValue(CartesianAxesPart.Fourth)]
+        [DefaultValue(CartesianAxesPart.All)]
         [Category("Appearance")]
         public CartesianAxesPart VisiblePart
         {
@@ -432,7 +432,7 @@ namespace FenlaFen.Math.CartesianAxes
             get { return _items; }
         }
 
-        [DefaultValue(typeof(Color), "64; 64; 64")]
+        [DefaultValue(typeof(Color), "30; 30; 30")]
         [Category("Appearance")]
         public Color XAxisFontColor
         {
@@ -447,7 +447,7 @@ namespace FenlaFen.Math.CartesianAxes
             }
         }
 
-        [DefaultValue(typeof(Color), "64; 64; 64")]
+        [DefaultValue(typeof(Color), "30; 30; 30")]
         [Category("Appearance")]
         public Color YAxisFontColor
         {
@@ -679,7 +679,12 @@ namespace FenlaFen.Math.CartesianAxes
             P_Items.Controls.RemoveAt(index);
         }
 
-        internal void ClearPanels() { P_Items.Controls.Clear(); }
+        internal void ClearPanels()
+        {
+            // Disposing a panel also takes it out of P_Items and frees its window handle.
+            for (int i = P_Items.Controls.Count - 1; i >= 0; i--)
+                P_Items.Controls[i].Dispose();
+        }
 
         #region Move
 
@@ -1195,7 +1200,7 @@ namespace FenlaFen.Math.CartesianAxes
             // gap.
             float xOfset = limLeft ? GetSubtractionTo0(axisMargin.Left, vectorXInPixel, ref width) : 0;
             float yOfset = limTop ? GetSubtractionTo0(axisMargin.Top, -vectorYInPixel, ref heigth) : 0;
-            if (limRight) GetSubtractionTo0(axisMargin.Right, vectorXInPixel, ref width);
+            if (limRight) GetSubtractionTo0(axisMargin.Right, -vectorXInPixel, ref width);
             if (limBottom) GetSubtractionTo0(axisMargin.Bottom, vectorYInPixel, ref heigth);
 
 

@@ -54,7 +54,6 @@ namespace FenlaFen.Math.CartesianAxes
         {
             _points = points;
             _drawPen = Pens.Green;
-            // The range needs at least one point, because _points[0] is read.
             CalculateRange();
         }
 
@@ -80,8 +79,9 @@ namespace FenlaFen.Math.CartesianAxes
                 drawItem[i] = ower.UnitPointToDrawPoint(_points[i]);
 
             // Graphics.DrawCurve draws a smooth cardinal spline through the points and needs at
-            // least two of them.
-            grap.DrawCurve(_drawPen, drawItem);
+            // least two of them, so a curve of fewer points draws nothing.
+            if (drawItem.Length > 1)
+                grap.DrawCurve(_drawPen, drawItem);
         }
 
         /// <summary>
@@ -90,7 +90,13 @@ namespace FenlaFen.Math.CartesianAxes
         public void CalculateRange()
         {
             // Starting from the first point means every later point only widens the bounds. For
-            // example, points (1,5), (-2,3), (4,7) give X from -2 to 4 and Y from 3 to 7.
+            // example, points (1,5), (-2,3), (4,7) give X from -2 to 4 and Y from 3 to 7. With no
+            // points the range is the empty region.
+            if (_points.Length == 0)
+            {
+                _drawRegion = new DrawRegion();
+                return;
+            }
             float minX = _points[0].X;
             float maxX = _points[0].X;
             float minY = _points[0].Y;

@@ -97,6 +97,8 @@ namespace FenlaFen.Math.CartesianAxes
 			get { return _items; }
 			set
 			{
+				for (int a = 0; _items != null && a < _items.Length; a++)
+					_items[a].Redraw -= new CartesianAxesItemHandler(ItemChangedRangeOfDraw);
 				_items = value;
 				AddEvents();
 				Invalidate();
@@ -136,8 +138,8 @@ namespace FenlaFen.Math.CartesianAxes
 		#endregion
 
 		/// <summary>
-		/// Subscribes to Redraw on every item. This throws when the array is null, and it
-		/// subscribes again for items that were already in the old array.
+		/// Subscribes to Redraw on every item. This throws when the array is null; the Items setter
+		/// first unsubscribes the items of the old array.
 		/// </summary>
 		private void AddEvents()
 		{
