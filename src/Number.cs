@@ -289,7 +289,8 @@ namespace FenlaFen.Math
 
 		/// <summary>
 		/// The extended Euclidean algorithm finds s and so with a*s + b*so = gcd. A zero input
-		/// returns false and sets -1. For example, (12, 8) gives 4.
+		/// returns false and sets -1. The gcd is the last nonzero remainder x, since
+		/// a*s + b*so overflows on 28-digit inputs. For example, (12, 8) gives 4.
 		/// </summary>
 		internal static bool NWD(decimal a, decimal b, out decimal nwd)
 		{
@@ -318,7 +319,7 @@ namespace FenlaFen.Math
 				to = tip;
 			}
 
-			nwd = System.Math.Abs(a * s + b * so);
+			nwd = System.Math.Abs(x);
 			return true;
 		}
 
@@ -349,7 +350,7 @@ namespace FenlaFen.Math
 				to = tip;
 			}
 
-			nwd = System.Math.Abs(a.Value * s + b.Value * so);
+			nwd = System.Math.Abs(x);
 			return true;
 		}
 

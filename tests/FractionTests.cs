@@ -26,6 +26,10 @@ namespace FenlaFen.Math.Tests
             Fraction sevenThirds = new Fraction(7, 3);
             Assert.Equal(7m / 3m, sevenThirds.Value);
             AssertFraction(7, 3, sevenThirds);
+
+            Fraction fiveSixths = new Fraction(5, 6);
+            Assert.Equal(5m / 6m, fiveSixths.Value);
+            AssertFraction(5, 6, fiveSixths);
         }
 
         [Fact]

@@ -36,6 +36,7 @@ namespace FenlaFen.Math.Tests
         {
             Assert.Equal(4m, Eval("8/2"));
             Assert.Equal(0.25m, Eval("1/4"));
+            Assert.Equal(5m / 6m, Eval("2/3+1/6"));
             Assert.Equal(12m, Eval("8/2*3"));
             Assert.Equal(-6m, Eval("3*-2"));
             Assert.Equal(-3m, Eval("6/-2"));
