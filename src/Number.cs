@@ -288,9 +288,8 @@ namespace FenlaFen.Math
 		public static explicit operator decimal(Number value) { return value.Value; }
 
 		/// <summary>
-		/// The extended Euclidean algorithm finds s and so with a*s + b*so = gcd. A zero input
-		/// returns false and sets -1. The gcd is the last nonzero remainder x, since
-		/// a*s + b*so overflows on 28-digit inputs. For example, (12, 8) gives 4.
+		/// Euclid's algorithm: the gcd is the last nonzero remainder. A zero input returns false and
+		/// sets -1. For example, (12, 8) gives 4.
 		/// </summary>
 		internal static bool NWD(decimal a, decimal b, out decimal nwd)
 		{
@@ -302,21 +301,12 @@ namespace FenlaFen.Math
 
 			decimal x = a;
 			decimal y = b;
-			decimal s = 1, so = 0, t = 0, to = 1, q;
 
 			while (y != 0)
 			{
 				decimal ypop = x % y;
-				q = decimal.Truncate(x / y);
 				x = y;
 				y = ypop;
-
-				decimal sip = s - q * t;
-				decimal tip = so - q * to;
-				s = t;
-				so = to;
-				t = sip;
-				to = tip;
 			}
 
 			nwd = System.Math.Abs(x);
@@ -325,33 +315,7 @@ namespace FenlaFen.Math
 
 		internal static bool NWD(Number a, Number b, out decimal nwd)
 		{
-			if (a.Value == 0 || b.Value == 0)
-			{
-				nwd = -1;
-				return false;
-			}
-
-			decimal x = a.Value;
-			decimal y = b.Value;
-			decimal s = 1, so = 0, t = 0, to = 1, q;
-
-			while (y != 0)
-			{
-				decimal ypop = x % y;
-				q = decimal.Truncate(x / y);
-				x = y;
-				y = ypop;
-
-				decimal sip = s - q * t;
-				decimal tip = so - q * to;
-				s = t;
-				so = to;
-				t = sip;
-				to = tip;
-			}
-
-			nwd = System.Math.Abs(x);
-			return true;
+			return NWD(a.Value, b.Value, out nwd);
 		}
 
 		/// <summary>
