@@ -259,20 +259,20 @@ namespace FenlaFen.Math
         {
             // If the symbol appears more than once, the last match is removed; only one occurrence
             // goes per call.
-            int ii = -1;
+            int index = -1;
             // _symbols must not be null here, because its length is read before IsSymbol is
             // checked.
             for (int i = 0; i < _symbols.Length; i++)
                 if (_symbols[i] == symbol)
-                    ii = i;
+                    index = i;
 
-            if (IsSymbol && ii != -1)
+            if (IsSymbol && index != -1)
             {
-                // Builds a copy one shorter, shifting entries after ii down by one; for {x,y,z}
-                // with ii = 1 the result is {x,z}.
+                // Builds a copy one shorter, shifting entries after index down by one; for {x,y,z}
+                // with index = 1 the result is {x,z}.
                 string[] sym = new string[_symbols.Length - 1];
                 for (int i = 0; i < _symbols.Length - 1; i++)
-                    if (i >= ii)
+                    if (i >= index)
                         sym[i] = _symbols[i + 1];
                     else
                         sym[i] = _symbols[i];
@@ -356,15 +356,15 @@ namespace FenlaFen.Math
             bool theSame;
             // Marks matched entries of b so that {x,x} does not equal {x,y}: each symbol in b
             // pairs with one symbol in a at most.
-            bool[] ifSamed = new bool[b.Symbols.Length];
+            bool[] matched = new bool[b.Symbols.Length];
             for (int i = 0; i < a.Symbols.Length; i++)
             {
                 theSame = false;
                 for (int k = 0; k < b.Symbols.Length; k++)
-                    if (a.Symbols[i] == b.Symbols[k] && !ifSamed[k])
+                    if (a.Symbols[i] == b.Symbols[k] && !matched[k])
                     {
                         theSame = true;
-                        ifSamed[k] = true;
+                        matched[k] = true;
                         break;
                     }
                 if (!theSame)
@@ -516,13 +516,13 @@ namespace FenlaFen.Math
         public static bool CanSymbolCut(BaseNumber a, BaseNumber b, out bool aCanCompleteCut, out bool bCanCompleteCut, out string[] commonDivisor)
         {
             List<string> com = new List<string>();
-            bool[] ifSamed = new bool[b.SymbolDivisors.Length];
+            bool[] matched = new bool[b.SymbolDivisors.Length];
             for (int ia = 0; ia < a.SymbolDivisors.Length; ia++)
                 for (int ib = 0; ib < b.SymbolDivisors.Length; ib++)
-                if (a.SymbolDivisors[ia] == b.SymbolDivisors[ib] && !ifSamed[ib])
+                if (a.SymbolDivisors[ia] == b.SymbolDivisors[ib] && !matched[ib])
                     {
                         com.Add(a.SymbolDivisors[ia]);
-                        ifSamed[ib] = true;
+                        matched[ib] = true;
                         break;
                     }
             // Counted with the same once-per-entry matching as EqualsSymbols; when both lists are

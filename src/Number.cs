@@ -164,8 +164,8 @@ namespace FenlaFen.Math
 
 		public override void Add(BaseNumber value)
 		{
-			bool haeqSymb = EqualsSymbols(this, value);
-			if (value.IsFinallyValue == false || value.IsComplexFinallyValue || (haeqSymb == false && _value != 0))
+			bool equalSymbols = EqualsSymbols(this, value);
+			if (value.IsFinallyValue == false || value.IsComplexFinallyValue || (equalSymbols == false && _value != 0))
 				throw new Exception("Try add no support value to Nummber.");
 
 			// When this value is zero, the operand's value and symbols are copied in place of
@@ -182,8 +182,8 @@ namespace FenlaFen.Math
 
 		public override void Subtract(BaseNumber value)
 		{
-			bool haeqSymb = EqualsSymbols(this, value);
-			if (value.IsFinallyValue == false || value.IsComplexFinallyValue || (haeqSymb == false && _value != 0))
+			bool equalSymbols = EqualsSymbols(this, value);
+			if (value.IsFinallyValue == false || value.IsComplexFinallyValue || (equalSymbols == false && _value != 0))
 				throw new Exception("Try add no support value to Nummber.");
 
 			if (_value == 0)
@@ -198,7 +198,7 @@ namespace FenlaFen.Math
 
 		public override void Multiply(BaseNumber value)
 		{
-			bool haeqSymb = EqualsSymbols(this, value);
+			bool equalSymbols = EqualsSymbols(this, value);
 			if (value.IsFinallyValue == false || value.IsComplexFinallyValue)
 				throw new Exception("Try add no support value to Nummber.");
 
@@ -227,8 +227,8 @@ namespace FenlaFen.Math
 
 		public override void Divide(BaseNumber value)
 		{
-			bool haeqSymb = EqualsSymbols(this, value);
-			if (value.IsFinallyValue == false || value.IsComplexFinallyValue || (value.IsSymbol && !haeqSymb))
+			bool equalSymbols = EqualsSymbols(this, value);
+			if (value.IsFinallyValue == false || value.IsComplexFinallyValue || (value.IsSymbol && !equalSymbols))
 				throw new Exception("Try add no support value to Nummber.");
 
 			if (value.Value == 0)
@@ -245,7 +245,7 @@ namespace FenlaFen.Math
 				this.Value /= value.Value;
 			}
 			// Equal symbols cancel out.
-			if (haeqSymb)
+			if (equalSymbols)
 				_symbols = new string[0];
 		}
 
@@ -304,9 +304,9 @@ namespace FenlaFen.Math
 
 			while (y != 0)
 			{
-				decimal ypop = x % y;
+				decimal remainder = x % y;
 				x = y;
-				y = ypop;
+				y = remainder;
 			}
 
 			nwd = System.Math.Abs(x);

@@ -876,7 +876,7 @@ namespace FenlaFen.Math.CartesianAxes
         /// Fires every 150 ms while the button is held and stops itself once no more movement is
         /// possible.
         /// </summary>
-        private void MoveTick(object sendre, EventArgs args)
+        private void MoveTick(object sender, EventArgs args)
         {
             if ((CanMoveX() || CanMoveY()) && moveCourse != MouseMoveTo.None)
                 MoveRegion();

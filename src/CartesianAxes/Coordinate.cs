@@ -94,11 +94,11 @@ namespace FenlaFen.Math.CartesianAxes
 
         #region Method
 
-        public override void Draw(Graphics grap, CartesianAxesControl ower)
+        public override void Draw(Graphics grap, CartesianAxesControl owner)
         {
             // Only the centre is converted from axis units. The marker size below is in pixels, so
             // it stays the same at any scale.
-            PointF point = ower.UnitPointToDrawPoint(_x, _y);
+            PointF point = owner.UnitPointToDrawPoint(_x, _y);
             // A 2×2 pixel square with a cross reaching 2 pixels out from the centre on each axis.
             grap.DrawRectangle(_drawPen, point.X - 1, point.Y - 1, 2, 2);
             grap.DrawLine(_drawPen, point.X, point.Y + 2, point.X, point.Y - 2);

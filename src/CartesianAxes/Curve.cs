@@ -69,14 +69,14 @@ namespace FenlaFen.Math.CartesianAxes
             CalculateRange();
         }
 
-        public override void Draw(Graphics grap, CartesianAxesControl ower)
+        public override void Draw(Graphics grap, CartesianAxesControl owner)
         {
             // Points are stored in axis units and converted to control pixels on every draw, so
             // the curve follows scale changes.
             PointF[] drawItem = new PointF[_points.Length];
 
             for (int i = 0; i < _points.Length; i++)
-                drawItem[i] = ower.UnitPointToDrawPoint(_points[i]);
+                drawItem[i] = owner.UnitPointToDrawPoint(_points[i]);
 
             // Graphics.DrawCurve draws a smooth cardinal spline through the points and needs at
             // least two of them, so a curve of fewer points draws nothing.

@@ -55,7 +55,7 @@ namespace FenlaFen.Math.CartesianAxes
         public void Invalidate()
         { if (_redraw != null) _redraw(this); }
 
-        public abstract void Draw(Graphics grap, CartesianAxesControl ower); 
+        public abstract void Draw(Graphics grap, CartesianAxesControl owner); 
     }
 }
 #pragma warning restore 1591
