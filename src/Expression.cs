@@ -214,8 +214,7 @@ namespace FenlaFen.Math
             }
             else
             {
-                BaseNumber item = value.Clone();
-                _items.Add(item);
+                _items.Add(value.Clone());
             }
         }
 
@@ -397,7 +396,7 @@ namespace FenlaFen.Math
                     {
                         // Complex divisors match only when they are the same object, not merely
                         // equal values.
-                        if ((object)_items[j].ComplexDivisors[k] == (object)_items[0].ComplexDivisors[i])
+                        if (_items[j].ComplexDivisors[k] == _items[0].ComplexDivisors[i])
                             counter++;
                     }
 

@@ -198,7 +198,6 @@ namespace FenlaFen.Math
 
 		public override void Multiply(BaseNumber value)
 		{
-			bool equalSymbols = EqualsSymbols(this, value);
 			if (value.IsFinallyValue == false || value.IsComplexFinallyValue)
 				throw new Exception("Try add no support value to Nummber.");
 

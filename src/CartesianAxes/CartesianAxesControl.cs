@@ -943,7 +943,7 @@ namespace FenlaFen.Math.CartesianAxes
                     i -= this.XAxisPixelInUnit;
                 }
                 i = startPoint.X + _currentMoveVectorInPixel.X + XAxisPixelInUnit;
-                j = j = _currentMoveVector.X + 1 * _xZoomOut;
+                j = _currentMoveVector.X + 1 * _xZoomOut;
                 index = 1;
                 while (i < marginRigth)
                 {
@@ -1253,8 +1253,8 @@ namespace FenlaFen.Math.CartesianAxes
         {
             for (int i = 0; i < P_Items.Controls.Count; i++)
             {
-                (P_Items.Controls[i]).Location = new Point((int)_drawRegionInPixel.Left - this.Padding.Left, (int)_drawRegionInPixel.Top - this.Padding.Top);
-                (P_Items.Controls[i]).Size = new Size((int)(_drawRegionInPixel.Right - _drawRegionInPixel.Left), (int)(_drawRegionInPixel.Bottom - _drawRegionInPixel.Top));
+                P_Items.Controls[i].Location = new Point((int)_drawRegionInPixel.Left - this.Padding.Left, (int)_drawRegionInPixel.Top - this.Padding.Top);
+                P_Items.Controls[i].Size = new Size((int)(_drawRegionInPixel.Right - _drawRegionInPixel.Left), (int)(_drawRegionInPixel.Bottom - _drawRegionInPixel.Top));
             }
         }
 
@@ -1382,7 +1382,7 @@ namespace FenlaFen.Math.CartesianAxes
         /// The pan direction chosen from the pointer's edge band. None means the pointer is away
         /// from every edge.
         /// </summary>
-        private enum MouseMoveTo : int { None, Left, Right, Top, Bottom, LeftTop, LeftBottom, RightTop, RightBottom }
+        private enum MouseMoveTo { None, Left, Right, Top, Bottom, LeftTop, LeftBottom, RightTop, RightBottom }
         #endregion
     }
 }

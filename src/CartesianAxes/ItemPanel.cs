@@ -98,7 +98,7 @@ namespace FenlaFen.Math.CartesianAxes
 			set
 			{
 				for (int a = 0; _items != null && a < _items.Length; a++)
-					_items[a].Redraw -= new CartesianAxesItemHandler(ItemChangedRangeOfDraw);
+					_items[a].Redraw -= ItemChangedRangeOfDraw;
 				_items = value;
 				AddEvents();
 				Invalidate();
@@ -145,7 +145,7 @@ namespace FenlaFen.Math.CartesianAxes
 		{
 			for (int a = 0; a < _items.Length; a++)
 			{
-				_items[a].Redraw += new CartesianAxesItemHandler(ItemChangedRangeOfDraw);
+				_items[a].Redraw += ItemChangedRangeOfDraw;
 			}
 		}
 
